@@ -278,7 +278,7 @@ public class Interruptor : MecanicaGeneral
         Vector3 outline_pos = pos_personaje;
         // The side is chosen by comparing the character to the switch on x when horizontal, on y
         // otherwise; the glowing end circle and outline follow that side.
-        if (Personaje.instance.tipo_actual == Personaje.tipo_personaje.horizontal)
+        if (Personaje.instance.tipo_actual == Personaje.tipo_movimiento.horizontal)
         {
             if (pos_personaje.x > transform.position.x)
             {
@@ -437,7 +437,7 @@ public class Interruptor : MecanicaGeneral
         // The character is pushed to the opposite side, 0.75 from the centre: standing at x = 3
         // next to a switch at x = 2 ends at x = 1.25.
         Vector3 position_2 = position_1; //Posición a la que debe desplazarse el personaje
-        if (Personaje.instance.tipo_actual == Personaje.tipo_personaje.horizontal)
+        if (Personaje.instance.tipo_actual == Personaje.tipo_movimiento.horizontal)
         {
             if (position_1.x > transform.position.x)
             {

@@ -29,7 +29,7 @@ public class SolidoColor : SolidoGeneral {
         _collider = GetComponent<BoxCollider2D>();
         _shape = GetComponent<ShapeConColor>();
 
-        if (ValoresGlobales.instance.current_scene_type != ValoresGlobales.types.Tutorial)
+        if (ValoresGlobales.instance.current_scene_type != Initializer.type.Tutorial)
         {
             if (!GetComponent<MovableOutline>())
             {

@@ -58,7 +58,7 @@ public class SolidoGeneral : EtherealObject {
         // is vertical.
         if (_moveOnNega)
         {
-            if (_moveOnNega.current_movement == MoveOnNega.movements.diagonal)
+            if (_moveOnNega.current_movement == MoveOnNega.MovementDirection.diagonal)
             {
                 if (Personaje.instance.tipo_actual == Personaje.tipo_movimiento.horizontal)
                 {
