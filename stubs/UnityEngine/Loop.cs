@@ -94,6 +94,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // Live objects get OnDisable/OnDestroy, so game code drops its static event handlers.
+            foreach (GameObject g in objects.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
             foreach (GameObject g in objects) Kill(g);
             foreach (GameObject g in prefabs) Kill(g);
             objects.Clear(); prefabs.Clear();

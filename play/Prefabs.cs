@@ -1,0 +1,21 @@
+// Host program (stands in for the engine's player): the prefabs `Resources.Load` finds, registered by path.
+using UnityEngine;
+
+public static class Prefabs
+{
+    /// <summary>Registers the Resources prefabs the built scenes load (scene 0 loads none: only clips,
+    /// which the engine gives as placeholders). Each template is built lazily, once.</summary>
+    public static void Register()
+    {
+        // Controlador.Awake: the mechanics' detail particles, and the hint arrows (three SpriteRenderer children).
+        Host.RegisterPrefab("Prefabs/Detalles/Particulas", () => Host.Prefab(() => Scenes.Obj("Particulas")));
+        Host.RegisterPrefab("Prefabs/Personaje/ControlIndicadores", () => Host.Prefab(() =>
+        {
+            GameObject go = Scenes.Obj("ControlIndicadores");
+            go.AddComponent<ControlIndicadores>();
+            foreach (string child in new[] { "indicador_superior", "indicador_inferior", "indicador_action" })
+                Scenes.Obj(child, go.transform).AddComponent<SpriteRenderer>();
+            return go;
+        }));
+    }
+}
