@@ -70,18 +70,33 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>The save slots screen: per slot a continue button and a new game button, and cancel.</summary>
+    /// <summary>The save slots screen (MenuSlotsController fills it from the save files), and back.</summary>
     static void Slots(Transform canvas, Menu menu)
     {
         CanvasGroup group = Group("Slots", canvas, 0f, false);
         menu.grupo_slots = group;
-        menu.botones_slot1 = new[] { Btn("Continuar1", group.transform, "resume", Color.white, new Vector2(-400f, 0f), true, null).gameObject,
-                                     Btn("Nueva1", group.transform, "new_game", Color.white, new Vector2(-400f, -60f), true, null).gameObject };
-        menu.botones_slot2 = new[] { Btn("Continuar2", group.transform, "resume", Color.white, new Vector2(0f, 0f), true, null).gameObject,
-                                     Btn("Nueva2", group.transform, "new_game", Color.white, new Vector2(0f, -60f), true, null).gameObject };
-        menu.botones_slot3 = new[] { Btn("Continuar3", group.transform, "resume", Color.white, new Vector2(400f, 0f), true, null).gameObject,
-                                     Btn("Nueva3", group.transform, "new_game", Color.white, new Vector2(400f, -60f), true, null).gameObject };
+        MenuSlotsController slots = group.gameObject.AddComponent<MenuSlotsController>();
+        slots.menu = menu;
+        menu.menu_slots = slots;
+        menu.botones_slot1 = Slot(group.transform, slots, 1, -400f);
+        menu.botones_slot2 = Slot(group.transform, slots, 2, 0f);
+        menu.botones_slot3 = Slot(group.transform, slots, 3, 400f);
         menu.cancelar_slots = Btn("CancelarSlots", group.transform, "back", Color.white, new Vector2(0f, -300f), true, menu.OcultarSlotsLuegoMostrarMenu);
+    }
+
+    /// <summary>Slot n: its label, percentage and collectibles, then continue (off until a valid save shows it) and new game.</summary>
+    static GameObject[] Slot(Transform group, MenuSlotsController slots, int n, float x)
+    {
+        int index = n - 1;
+        Set(slots, "label" + n, Txt("Slot" + n, group, "", Color.white, new Vector2(x, 120f)));
+        Set(slots, "porcentaje" + n, Txt("Porcentaje" + n, group, "", Color.white, new Vector2(x, 80f)));
+        Set(slots, "secretos" + n, Txt("Secretos" + n, group, "", Color.white, new Vector2(x, 50f)));
+        GameObject continuar = Btn("Continuar" + n, group, "resume", Color.white, new Vector2(x, 0f), true, () => slots.Continuar(index)).gameObject;
+        GameObject nueva = Btn("Nueva" + n, group, "new_game", Color.white, new Vector2(x, -60f), true, () => slots.NuevaPartida(index)).gameObject;
+        continuar.SetActive(false);
+        Set(slots, "button_continue_" + n, continuar);
+        Set(slots, "button_new_" + n, nueva);
+        return new[] { continuar, nueva };
     }
 
     /// <summary>The options screen: the volume slider (OptionsMenu), apply and back.</summary>

@@ -7,6 +7,14 @@ public static class Prefabs
     /// which the engine gives as placeholders). Each template is built lazily, once.</summary>
     public static void Register()
     {
+        // A wave (doors, the final level, the ending): grows and fades, then removes itself.
+        Host.RegisterPrefab("Prefabs/Onda", () => Host.Prefab(() =>
+        {
+            GameObject go = Scenes.Obj("Onda");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<OndaController>();
+            return go;
+        }));
         // Controlador.Awake: the mechanics' detail particles, and the hint arrows (three SpriteRenderer children).
         Host.RegisterPrefab("Prefabs/Detalles/Particulas", () => Host.Prefab(() => Scenes.Obj("Particulas")));
         Host.RegisterPrefab("Prefabs/Personaje/ControlIndicadores", () => Host.Prefab(() =>

@@ -13,6 +13,9 @@ public static partial class Scenes
     public static void Register()
     {
         Host.RegisterScene(0, "Main", "Niveles/0 - Main", MainScene);
+        Host.RegisterScene(8, "Demo End", "Demo End", DemoEndScene);
+        Host.RegisterScene(31, "Ending", "Ending", EndingScene);
+        Host.RegisterScene(32, "End Screen", "End Screen", EndScreenScene);
     }
 
     // ---- builder helpers ----
