@@ -4,6 +4,27 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    /// <summary>Scene 30: a level whose player starts inside the end zone. Started alone, its global values
+    /// are those of a game with the four worlds done and some collectibles taken (pairs 2, 1, 1, 0).</summary>
+    static void FinalScene()
+    {
+        WorldBasics(global::Initializer.type.level, new Color(0.1f, 0.1f, 0.1f, 1f));
+        foreach (GameObject go in Host.AllObjects())
+            if (go.name == "ValoresGlobales")
+            {
+                ValoresGlobales valores = go.GetComponent<ValoresGlobales>();
+                valores.global_estado = new[] { 1, 1, 1, 1 };
+                valores.coleccionables_estado = new[] { 1, 1, 1, 0, 0, 1, 0, 0 };
+            }
+        Vector3 inicio = new Vector3(-60f, 106f, 0f);
+        // Here the player's child 4 is the circle's glow `destello` (EndLevelController moves it over and
+        // names it "4-Destello"), so the player's own glow goes.
+        Transform glow = Player(inicio, Personaje.tipo_movimiento.horizontal).transform.GetChild(4);
+        glow.SetParent(null);
+        Object.Destroy(glow.gameObject);
+        FinalLevelObjects(inicio);
+    }
+
     /// <summary>Scene 31: the diamond (`Parte1`: the central diamond, then the parts with their glitching
     /// pieces) that the camera starts zoomed on, and the logo group; EndingController runs it, then loads 0.</summary>
     static void EndingScene()
@@ -38,5 +59,65 @@ public static partial class Scenes
         Transform canvas = Ui("Canvas", null, Vector2.zero, new Vector2(1920f, 1080f)).transform;
         ending.grupo_logo = Group("Logo", canvas, 0f, false);
         Img("logo", ending.grupo_logo.transform, Color.black, Vector2.zero, new Vector2(400f, 200f));
+    }
+
+    /// <summary>Scene 30's own objects around the player's start (a world-scene base and the player come from
+    /// Player.cs): the end zone (its trigger and sprite), the circle with its glow `destello`, the four
+    /// rhombuses (each a shape and two collectible holders, the light inside each), the collectibles' list,
+    /// the darkness, the music layers, and the credits (`Interface Creditos`: group, then three levels down
+    /// the scroll).</summary>
+    static void FinalLevelObjects(Vector3 inicio)
+    {
+        EndLevelController fin = Obj("EndLevelController", null, inicio).AddComponent<EndLevelController>();
+        fin.gameObject.AddComponent<SpriteRenderer>();
+        BoxCollider2D zona = fin.gameObject.AddComponent<BoxCollider2D>();
+        zona.size = new Vector2(8f, 4f);
+        zona.isTrigger = true;
+        fin.onda = Resources.Load("Prefabs/Onda", typeof(GameObject)) as GameObject;
+        fin.cpf = Obj("ControlParticulasFinal").AddComponent<ControlParticulasFinal>();
+
+        fin.circle = Obj("Circle", null, inicio + new Vector3(0f, 15f, 1f)).transform;
+        fin.circle.localScale = Vector3.one * 8f;
+        fin.circle.gameObject.AddComponent<SpriteRenderer>();
+        Obj("destello", fin.circle).AddComponent<SpriteRenderer>();
+
+        fin.rombos_final = Obj("RombosFinal", null, fin.circle.position).transform;
+        for (int i = 0; i < 4; i++)
+        {
+            Transform rombo = Obj("Rombo" + i, fin.rombos_final, Quaternion.Euler(0f, 0f, 90f * i) * new Vector3(1.5f, 0f, 0f)).transform;
+            rombo.localRotation = Quaternion.Euler(0f, 0f, 45f);
+            rombo.gameObject.AddComponent<SpriteRenderer>();
+            rombo.gameObject.AddComponent<FollowTargetContinuous>().target = fin.circle;
+            Obj("Shape", rombo).AddComponent<SpriteRenderer>();
+            Transform coleccionables = Obj("Coleccionables", rombo).transform;
+            for (int j = 0; j < 2; j++)
+            {
+                Transform holder = Obj("Coleccionable" + j, coleccionables).transform;
+                holder.localScale = Vector3.zero;
+                holder.gameObject.AddComponent<FollowTargetContinuous>();
+                GameObject luz = Obj("Luz", holder, new Vector3(0.75f, 0f, 0f));
+                luz.AddComponent<SpriteRenderer>();
+                luz.AddComponent<TrailRenderer>();
+                SubirBajar subir = luz.AddComponent<SubirBajar>();
+                subir.direccion = new Vector3(1f, 1f, 0f);
+                subir.frecuencia_x = 1f + j;
+                subir.frecuencia_y = 2f + j;
+                subir.amplitud_x = 1.5f;
+                subir.amplitud_y = 1f;
+                Obj("Halo", luz.transform).AddComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
+            }
+        }
+
+        GameObject oscuridad = Obj("Darkness", null, inicio + new Vector3(0f, 15f, -1f));
+        oscuridad.transform.localScale = new Vector3(100f, 60f, 1f);
+        oscuridad.AddComponent<SpriteRenderer>().color = Color.black;
+        oscuridad.AddComponent<DarknessController>();
+        Obj("ControlLuz").AddComponent<ControlLuz>();
+
+        Transform canvas = Ui("Canvas Creditos", null, Vector2.zero, new Vector2(1920f, 1080f)).transform;
+        CanvasGroup creditos = Group("Interface Creditos", canvas, 0f, false);
+        Transform scroll = Ui("CreditosScroll", Ui("Mask", Ui("Viewport", creditos.transform).transform).transform, new Vector2(0f, -600f)).transform;
+        Localized(Txt("credits_1", scroll, "", Color.white));
+        Localized(Txt("credits_2", scroll, "", Color.white, new Vector2(0f, -200f)));
     }
 }

@@ -25,5 +25,20 @@ public static class Prefabs
                 Scenes.Obj(child, go.transform).AddComponent<SpriteRenderer>();
             return go;
         }));
+        // The player (Personaje.Awake): its jump trail and its fit probe; the blocks' grass (SolidoColor.Start).
+        Host.RegisterPrefab("Prefabs/Personaje/DetalleSalto", () => Host.Prefab(() =>
+        {
+            GameObject go = Scenes.Obj("DetalleSalto");
+            go.AddComponent<SpriteRenderer>();
+            return go;
+        }));
+        Host.RegisterPrefab("Prefabs/CollisionController", () => Host.Prefab(() => Scenes.Obj("CollisionController").AddComponent<CollisionController>().gameObject));
+        Host.RegisterPrefab("Prefabs/Grass", () => Host.Prefab(() =>
+        {
+            GameObject go = Scenes.Obj("Grass");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<GrassController>();
+            return go;
+        }));
     }
 }

@@ -13,7 +13,10 @@ public static partial class Scenes
     public static void Register()
     {
         Host.RegisterScene(0, "Main", "Niveles/0 - Main", MainScene);
+        Host.RegisterScene(1, "1 - Limbo", "Niveles/1 - Limbo", LimboScene);
+        Host.RegisterScene(2, "1 - Overworld", "Niveles/1 - Overworld", OverworldScene);
         Host.RegisterScene(8, "Demo End", "Demo End", DemoEndScene);
+        Host.RegisterScene(30, "Final", "Final", FinalScene);
         Host.RegisterScene(31, "Ending", "Ending", EndingScene);
         Host.RegisterScene(32, "End Screen", "End Screen", EndScreenScene);
     }

@@ -58,9 +58,9 @@ public class Initializer : MonoBehaviour
         {
             if (current_type == type.overworld)
             {
-                // CheckearStatus stored the exit door when the game was already started; on a
-                // fresh arrival the saved id is -1, which is the start door.
-                puerta_llegada = PuertaGlobal.puerta_para_salir ? PuertaGlobal.puerta_para_salir : BuscarPuerta(ValoresGlobales.instance.id_puerta);
+                // CheckearStatus stored the exit door when the game was already started; a first
+                // visit has none and the player starts where the scene puts it.
+                puerta_llegada = PuertaGlobal.puerta_para_salir;
             }
             else if (current_type == type.level)
             {

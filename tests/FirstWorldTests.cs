@@ -1,0 +1,129 @@
+// Tests of scenes 1 and 2: a new game through the limbo's first door into the first world; moving, stopping and jumping.
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+public class FirstWorldTests : HostTest
+{
+    static Personaje P => Personaje.instance;
+    static Vector3 Pos => P.transform.position;
+
+    GameSavedData Saved()
+    {
+        using (FileStream f = File.OpenRead(Path.Combine(Data, "EtherealSavedData.dat"))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
+    }
+
+    // ---- job 1: a new game to the first world ----
+
+    [Fact]
+    public void NewGameOpensPuerta0AndActionThereLoadsTheFirstWorld()
+    {
+        Play("0", "wait 6.7", "click StartButton", "wait 0.3", "click Nueva1", "wait 4");
+        Assert.Contains("scene loaded: 1 1 - Limbo", Output);
+        Assert.True(P.puede_moverse);
+        Assert.Equal(1, Saved().last_saved_level);
+        Assert.Null(Saved().puertas_estado);
+
+        Do("hold Right 0.4", "press Space", "wait 1.2");
+        Assert.Equal(new Vector2(5f, 0f), (Vector2)Pos);
+        Assert.InRange(Get<TransitionController>("Main Camera").dissolve_value, 0.1f, 0.9f);
+        Do("wait 3.3");
+        Assert.Contains("sound: puerta_enter", Output);
+        Assert.Contains("scene loaded: 2 1 - Overworld", Output);
+        Assert.True(P.puede_moverse);
+        Assert.Equal(Vector2.zero, (Vector2)Pos);
+        GameSavedData save = Saved();
+        Assert.Equal(2, save.last_saved_level);
+        Assert.Equal(-1, save.id_puerta);
+        Assert.Empty(save.puertas_estado);
+    }
+
+    // ---- job 2: moving and jumping ----
+
+    [Fact]
+    public void HoldingRightStopsHalfAUnitBeforeTheWallAndTheCameraFollows()
+    {
+        Play("2", "wait 0.1", "hold Right 1");
+        Assert.Equal(new Vector3(5f, 0f, -2f), Pos);
+        Assert.True(Camera.main.transform.position.x > 4f);
+        LineRenderer line = P.transform.GetChild(0).GetComponent<LineRenderer>();
+        Assert.Equal(-10f, line.GetPosition(0).x);
+        Assert.Equal(5.5f, line.GetPosition(1).x);
+        Do("wait 0.5");
+        Assert.Equal(5f, Pos.x);
+    }
+
+    [Fact]
+    public void UpBesideAOneUnitWallJumpsTwoUnitsAcrossIt()
+    {
+        Play("2", "wait 0.1", "hold Right 0.24", "wait 0.1");
+        float x = Pos.x;
+        Assert.InRange(x, 2.5f, 3.5f);
+        Assert.True(Get<SpriteRenderer>("indicador_superior").color.a > 0f);
+        Do("hold Up 0.1", "hold Right 0.2");
+        Assert.False(P.puede_moverse);
+        Assert.Equal(x, Pos.x);
+        Do("wait 0.2");
+        Assert.Equal(new Vector2(x, 2f), (Vector2)Pos);
+        Assert.True(P.puede_moverse);
+        Assert.Contains(Output, l => l.StartsWith("sound: salto_"));
+    }
+
+    // ---- the rules ----
+
+    [Fact]
+    public void NoJumpWithoutAOneUnitWallWithFreeSpacePastIt()
+    {
+        Play("2", "wait 0.1", "hold Up 0.1", "hold Down 0.1", "hold Left 0.26", "wait 0.1");
+        Assert.InRange(Pos.x, -4f, -2f);
+        Do("hold Up 0.1", "wait 0.4");
+        Assert.Equal(0f, Pos.y);
+        Assert.DoesNotContain(Output, l => l.StartsWith("sound: salto_"));
+    }
+
+    [Fact]
+    public void AStopPointCatchesThePlayerOnItsCentre()
+    {
+        Play("2", "wait 0.1", "hold Right 0.24", "wait 0.1", "hold Up 0.1", "wait 0.4", "hold Left 0.5");
+        Assert.Equal(new Vector2(2.5f, 2f), (Vector2)Pos);
+    }
+
+    [Fact]
+    public void TwoMovementLocksNeedTwoReleases()
+    {
+        Play("2", "wait 0.1");
+        P.NoPuedeMoverse();
+        P.NoPuedeMoverse();
+        P.PuedeMoverse();
+        Do("hold Left 0.2");
+        Assert.Equal(0f, Pos.x);
+        P.PuedeMoverse();
+        Do("hold Left 0.2");
+        Assert.True(Pos.x < -1f);
+    }
+
+    [Fact]
+    public void ActionIsRefusedWithTheErrorOnlyOutsideATrigger()
+    {
+        Play("2", "wait 0.1", "press Space", "wait 0.5");
+        Assert.Single(Output, "sound: error");
+        Do("hold Left 0.48", "wait 0.1", "press Space", "wait 0.5");
+        Assert.True(P.inside_trigger);
+        Assert.Single(Output, "sound: error");
+    }
+
+    [Fact]
+    public void AVerticalPlayerStartsWithTheCameraTurnedAndMovesAlongTheTurnedAxes()
+    {
+        Play("2", "wait 0.1");
+        ValoresGlobales.instance.last_tipo_movimiento = Personaje.tipo_movimiento.vertical;
+        Play("2", "wait 0.1");
+        Assert.Equal(90f, Camera.main.transform.eulerAngles.z, 2);
+        Do("hold Right 0.4", "wait 0.1");
+        Assert.Equal(0f, Pos.x, 2);
+        Assert.InRange(Pos.y, 4.5f, 5.5f);
+        Do("hold Up 0.1", "wait 0.4");
+        Assert.Equal(-2f, Pos.x, 2);
+    }
+}
