@@ -1,6 +1,5 @@
 // Host program (stands in for the engine's player): scenes 30 `Final` (the final level) and 31 `Ending` (the ending).
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -9,13 +8,12 @@ public static partial class Scenes
     static void FinalScene()
     {
         WorldBasics(global::Initializer.type.level, new Color(0.1f, 0.1f, 0.1f, 1f));
+        // This scene's own copy (the last one; a persistent one from an earlier scene keeps its values).
+        ValoresGlobales valores = null;
         foreach (GameObject go in Host.AllObjects())
-            if (go.name == "ValoresGlobales")
-            {
-                ValoresGlobales valores = go.GetComponent<ValoresGlobales>();
-                valores.global_estado = new[] { 1, 1, 1, 1 };
-                valores.coleccionables_estado = new[] { 1, 1, 1, 0, 0, 1, 0, 0 };
-            }
+            if (go.name == "ValoresGlobales") valores = go.GetComponent<ValoresGlobales>();
+        valores.global_estado = new[] { 1, 1, 1, 1 };
+        valores.coleccionables_estado = new[] { 1, 1, 1, 0, 0, 1, 0, 0 };
         Vector3 inicio = new Vector3(-60f, 106f, 0f);
         // Here the player's child 4 is the circle's glow `destello` (EndLevelController moves it over and
         // names it "4-Destello"), so the player's own glow goes.
@@ -38,12 +36,12 @@ public static partial class Scenes
         Transform central = Obj("RomboCentral", partes).transform;
         central.localScale = Vector3.one * 0.1f;
         central.gameObject.AddComponent<SpriteRenderer>().color = Color.white;
-        Obj("Front", central).AddComponent<SpriteRenderer>();
+        Obj("Interior", central).AddComponent<SpriteRenderer>();
         for (int i = 0; i < 4; i++)
         {
             // The four parts around the centre, three glitching pieces each.
             Vector3 lado = Quaternion.Euler(0f, 0f, 90f * i) * new Vector3(3f, 0f, 0f);
-            Transform parte = Obj("Parte" + (i + 1) + "_" + i, partes, lado).transform;
+            Transform parte = Obj("Sector" + i, partes, lado).transform;
             for (int j = 0; j < 3; j++)
             {
                 GameObject pieza = Obj("Pieza" + j, parte, new Vector3(j - 1f, 0f, 0f));
@@ -117,7 +115,6 @@ public static partial class Scenes
         Transform canvas = Ui("Canvas Creditos", null, Vector2.zero, new Vector2(1920f, 1080f)).transform;
         CanvasGroup creditos = Group("Interface Creditos", canvas, 0f, false);
         Transform scroll = Ui("CreditosScroll", Ui("Mask", Ui("Viewport", creditos.transform).transform).transform, new Vector2(0f, -600f)).transform;
-        Localized(Txt("credits_1", scroll, "", Color.white));
-        Localized(Txt("credits_2", scroll, "", Color.white, new Vector2(0f, -200f)));
+        Localized(Txt("credits_2", scroll, "", Color.white));
     }
 }
