@@ -29,6 +29,7 @@ public static partial class Scenes
         Txt("Version", canvas, "", new Color(0.5f, 0.5f, 0.5f, 1f), new Vector2(880f, -510f)).gameObject.AddComponent<VersionUI>();
         Img("SaveIndicador", canvas, clear_white, new Vector2(900f, 500f), new Vector2(32f, 32f));
         Img("fondo_opaco", canvas, Color.black, Vector2.zero, new Vector2(1920f, 1080f)).gameObject.AddComponent<FondoOpaco>();
+        Interface();
     }
 
     /// <summary>The intro: its own camera (returned: the menu moves it too), the title, the line, the diamond, three waves and the dark back.</summary>

@@ -15,6 +15,14 @@ public static class Prefabs
             go.AddComponent<OndaController>();
             return go;
         }));
+        // A circular pulse (level nodes, the door's collectible indicator): hidden until it pulses.
+        Host.RegisterPrefab("Prefabs/Detalles/OndaCircular", () => Host.Prefab(() =>
+        {
+            GameObject go = Scenes.Obj("OndaCircular");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<OndaIndicador>();
+            return go;
+        }));
         // Controlador.Awake: the mechanics' detail particles, and the hint arrows (three SpriteRenderer children).
         Host.RegisterPrefab("Prefabs/Detalles/Particulas", () => Host.Prefab(() => Scenes.Obj("Particulas")));
         Host.RegisterPrefab("Prefabs/Personaje/ControlIndicadores", () => Host.Prefab(() =>
@@ -40,5 +48,7 @@ public static class Prefabs
             go.AddComponent<GrassController>();
             return go;
         }));
+        // The level's cracks (RandomCrackController, play/LevelPieces.cs).
+        Host.RegisterPrefab("Prefabs/RandomCrack", () => Host.Prefab(Scenes.CrackPrefab));
     }
 }

@@ -207,7 +207,8 @@ public static class Launcher
         Host.Print("  position " + Short(t.position) + " rotation " + Short(t.eulerAngles) + " scale " + Short(t.localScale));
         Renderer renderer = go.GetComponent<Renderer>();
         if (renderer != null)
-            Host.Print("  renderer: enabled " + renderer.enabled + (renderer is SpriteRenderer sprite ? " colour " + Short(sprite.color) : ""));
+            Host.Print("  renderer: enabled " + renderer.enabled + (renderer is SpriteRenderer sprite ? " colour " + Short(sprite.color) : "")
+                + (renderer is MeshRenderer ? " texture offset " + Value(() => renderer.sharedMaterial.GetTextureOffset("_MainTex")) : ""));
         Graphic graphic = go.GetComponent<Graphic>();
         if (graphic != null) Host.Print("  graphic: enabled " + graphic.enabled + " colour " + Short(graphic.color));
         foreach (Component component in go.GetComponents<Component>())

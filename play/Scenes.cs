@@ -15,6 +15,7 @@ public static partial class Scenes
         Host.RegisterScene(0, "Main", "Niveles/0 - Main", MainScene);
         Host.RegisterScene(1, "1 - Limbo", "Niveles/1 - Limbo", LimboScene);
         Host.RegisterScene(2, "1 - Overworld", "Niveles/1 - Overworld", OverworldScene);
+        Host.RegisterScene(3, "1 - Level", "Niveles/1 - Level", LevelScene);
         Host.RegisterScene(8, "Demo End", "Demo End", DemoEndScene);
         Host.RegisterScene(30, "Final", "Final", FinalScene);
         Host.RegisterScene(31, "Ending", "Ending", EndingScene);

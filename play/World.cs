@@ -4,8 +4,9 @@
 //     Builds, in this order, the persistent objects (their global values carry the fresh-game arrays,
 //     so the scene also starts alone with --scene), the Initializer of that type, the main camera
 //     (CameraController, TransitionController, bloom; size 18) with that background, the overlay
-//     canvas (`fondo_opaco` with FondoOpaco, `SaveIndicador`), `Controlador` (current_background_color
-//     = background) and `SelectorColoresBase`, which it returns: the parent of the coloured blocks.
+//     canvas (`fondo_opaco` with FondoOpaco, `SaveIndicador`), `Interface` (play/Interface.cs),
+//     `Controlador` (current_background_color = background) and `SelectorColoresBase`, which it
+//     returns: the parent of the coloured blocks.
 //   GameObject Scenes.Block(string name, Transform parent, Vector3 position, Vector2 size)
 //     A coloured block (SolidoColor + ShapeConColor, 1x1 box scaled to size) on layer 8: a solid.
 //   GameObject Scenes.StopPoint(string name, Transform parent, Vector3 position)
@@ -15,6 +16,12 @@
 //     sprite), three details (the third is the shadow), `BackPuerta`, and when asked
 //     `DetallesPuertaGlobal` (base, six rays, centre) and `DetallesPuertaFinal` (square, `Indicadores`
 //     with four arrows). The door id comes from the name (`Puerta3` -> 3, any other -> -1).
+//   PuertaTrigger Scenes.DoorTrigger(PuertaGlobal door, Vector3 position)
+//     The door's trigger, a child of the door at that world position: a 1x1 trigger box, PuertaTrigger
+//     (its wave `Prefabs/Onda`) and its moving piece (front, back, trail).
+//   LineRenderer Scenes.DoorLine(PuertaGlobal door, params Vector3[] points)
+//     The door's completed line (`contenedor_indicadores`, hidden until drawn): a LineRenderer whose
+//     child `Puntos` holds one sprite per world point, the last with its diamond `Rombo`.
 using UnityEngine;
 
 public static partial class Scenes
@@ -39,6 +46,7 @@ public static partial class Scenes
         Transform canvas = Ui("Canvas", null, Vector2.zero, new Vector2(1920f, 1080f)).transform;
         Img("SaveIndicador", canvas, new Color(1f, 1f, 1f, 0f), new Vector2(900f, 500f), new Vector2(32f, 32f));
         Img("fondo_opaco", canvas, new Color(0f, 0f, 0f, 0f), Vector2.zero, new Vector2(1920f, 1080f)).gameObject.AddComponent<FondoOpaco>();
+        Interface();
 
         Obj("Controlador").AddComponent<Controlador>().current_background_color = background;
         return Obj("SelectorColoresBase").AddComponent<SelectorColoresBase>().transform;
@@ -99,6 +107,38 @@ public static partial class Scenes
             }
         }
         return puerta;
+    }
+
+    public static PuertaTrigger DoorTrigger(PuertaGlobal door, Vector3 position)
+    {
+        GameObject go = Obj("PuertaTrigger", door.transform);
+        go.transform.position = position;
+        BoxCollider2D trigger = go.AddComponent<BoxCollider2D>();
+        trigger.isTrigger = true;
+        Transform dinamico = Obj("Dinamico", go.transform).transform;
+        Drawn("Front", dinamico);
+        Drawn("Back", dinamico);
+        Obj("Trail", dinamico).AddComponent<TrailRenderer>();
+        PuertaTrigger puerta_trigger = go.AddComponent<PuertaTrigger>();
+        puerta_trigger.onda = Resources.Load("Prefabs/Onda", typeof(GameObject)) as GameObject;
+        return puerta_trigger;
+    }
+
+    public static LineRenderer DoorLine(PuertaGlobal door, params Vector3[] points)
+    {
+        GameObject go = Obj("LineaCompleta", door.transform);
+        LineRenderer line = go.AddComponent<LineRenderer>();
+        Transform puntos = Obj("Puntos", go.transform).transform;
+        Transform punto = null;
+        for (int i = 0; i < points.Length; i++)
+        {
+            punto = Drawn("Punto" + i, puntos);
+            punto.position = points[i];
+        }
+        Drawn("Rombo", punto);
+        go.SetActive(false);
+        door.contenedor_indicadores = line;
+        return line;
     }
 
     static Transform Drawn(string name, Transform parent)

@@ -62,6 +62,7 @@ public class Interruptor : MecanicaGeneral
     #region INICIALIZACIÓN
     protected override void Awake() {
         base.Awake();
+        initial_size = _inside.localScale;
         _right = transform.Find("inside").Find("right_circle"); //Derecha del contorno
         _left = transform.Find("inside").Find("left_circle"); //Izquierda del contorno
         Personaje.OnRotate += RotateTrigger;

@@ -34,6 +34,11 @@ public class MoveAroundShape : ActionAroundShape
         position_on_configuration = current_shape.transform.position;
 
         points = new Vector3[cantidad_puntos];
+        // The shape's corners, in order round its box.
+        Vector3 half_x = current_shape.transform.right * current_shape.size.x * current_shape.transform.lossyScale.x / 2;
+        Vector3 half_y = current_shape.transform.up * current_shape.size.y * current_shape.transform.lossyScale.y / 2;
+        for (int i = 0; i < cantidad_puntos; i++)
+            points[i] = position_on_configuration + (i < 2 ? -half_x : half_x) + (i == 1 || i == 2 ? half_y : -half_y);
 
         ExecuteMovingAround();
     }

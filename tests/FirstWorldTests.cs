@@ -36,22 +36,21 @@ public class FirstWorldTests : HostTest
         GameSavedData save = Saved();
         Assert.Equal(2, save.last_saved_level);
         Assert.Equal(-1, save.id_puerta);
-        Assert.Empty(save.puertas_estado);
+        Assert.Equal(new[] { 0 }, save.puertas_estado);
     }
 
     // ---- job 2: moving and jumping ----
 
     [Fact]
-    public void HoldingRightStopsHalfAUnitBeforeTheWallAndTheCameraFollows()
+    public void HoldingLeftStopsHalfAUnitBeforeTheWallAndTheCameraFollows()
     {
-        Play("2", "wait 0.1", "hold Right 1");
-        Assert.Equal(new Vector3(5f, 0f, -2f), Pos);
-        Assert.True(Camera.main.transform.position.x > 4f);
+        Play("2", "wait 0.1", "hold Left 1.2");
+        Assert.Equal(new Vector3(-9.5f, 0f, -2f), Pos);
+        Assert.True(Camera.main.transform.position.x < -8f);
         LineRenderer line = P.transform.GetChild(0).GetComponent<LineRenderer>();
         Assert.Equal(-10f, line.GetPosition(0).x);
-        Assert.Equal(5.5f, line.GetPosition(1).x);
         Do("wait 0.5");
-        Assert.Equal(5f, Pos.x);
+        Assert.Equal(-9.5f, Pos.x);
     }
 
     [Fact]

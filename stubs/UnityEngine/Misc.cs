@@ -33,6 +33,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { if (name == "_Color") col = value; else colors[name] = value; }
         public Color GetColor(string name) => name == "_Color" ? col : colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
+        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
     }
 
     public sealed class Sprite : Object
