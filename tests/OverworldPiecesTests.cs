@@ -30,6 +30,7 @@ public class OverworldPiecesTests : HostTest
         Assert.InRange(P.transform.position.x, 30.5f, 31.5f);
         Assert.Equal(5f, Y("BloqueAcercamiento"));
         Assert.Contains(Output, l => l.StartsWith("sound: move_on_approach_"));
+        Assert.NotNull(Object.FindObjectOfType<OndaController>());
 
         Do("hold Right 0.35", "wait 1");
         Assert.Equal(3f, Y("BloqueAcercamiento"));
