@@ -18,24 +18,9 @@ public static partial class Scenes
         MoveWithTrigger final = Block("Estante1", blocks, new Vector3(79.5f, 4f, 0f), Vector2.one).AddComponent<MoveWithTrigger>();
         final.traslation = new Vector3(0f, -2f, 0f);
 
-        GameObject go = Obj("Interruptor", null, new Vector3(45f, 0f, 0f));
-        BoxCollider2D trigger = go.AddComponent<BoxCollider2D>();
-        trigger.size = new Vector2(3f, 1f);
-        trigger.isTrigger = true;
-        Transform inside = Drawn("inside", go.transform);
-        foreach (float x in new[] { .75f, -.75f })
-        {
-            Transform circle = Drawn(x > 0 ? "right_circle" : "left_circle", inside);
-            circle.localPosition = new Vector3(x, 0f, 0f);
-            circle.localScale = Vector3.one * .01f;
-        }
-        Drawn("outline_left", go.transform);
-        Drawn("outline_center", go.transform);
-        Drawn("outline_right", go.transform);
-        Obj("Particulas", go.transform).AddComponent<ParticleSystem>();
-        Interruptor interruptor = go.AddComponent<Interruptor>();
-        interruptor.id_interruptor = 0;
-        interruptor.objetos_referencia = new[] { libre, final };
+        Interruptor interruptor = PieceSwitch("Interruptor", null, 0, libre, final);
+        interruptor.transform.position = new Vector3(45f, 0f, 0f);
+        interruptor.GetComponent<BoxCollider2D>().size = new Vector2(3f, 1f);
 
         GameObject zona = Obj("ZonaNegativa", null, new Vector3(67.5f, 3f, 0f));
         BoxCollider2D area = zona.AddComponent<BoxCollider2D>();

@@ -19,11 +19,6 @@ public class DoorLevelTests : HostTest
     static readonly string[] Collectible = { "hold Right 0.6", "wait 10" };
     static readonly string[] Leave = { "hold Left 2", "wait 0.3", "press Space" };
 
-    GameSavedData Saved()
-    {
-        using (FileStream f = File.OpenRead(Path.Combine(Data, "EtherealSavedData.dat"))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
-    }
-
     static bool Open(string door) => GameObject.Find(door).transform.Find("BackPuerta").gameObject.activeSelf;
 
     // ---- one per job ----

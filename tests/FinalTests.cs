@@ -113,8 +113,7 @@ public class FinalTests : HostTest
         SendAndJump();
         Do("hold Up 0.1", "wait 175");
         Assert.Equal(1, PlayerPrefs.GetInt("0_end_count"));
-        GameSavedData save;
-        using (FileStream f = File.OpenRead(Path.Combine(Data, "EtherealSavedData.dat"))) save = (GameSavedData)new BinaryFormatter().Deserialize(f);
+        GameSavedData save = Saved();
         Assert.Equal(-1, save.last_saved_level);
         Assert.Equal(new int[4], save.global_estado);
         Assert.Equal(new int[8], save.coleccionables_estado);

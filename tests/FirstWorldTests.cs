@@ -9,11 +9,6 @@ public class FirstWorldTests : HostTest
     static Personaje P => Personaje.instance;
     static Vector3 Pos => P.transform.position;
 
-    GameSavedData Saved()
-    {
-        using (FileStream f = File.OpenRead(Path.Combine(Data, "EtherealSavedData.dat"))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
-    }
-
     // ---- job 1: a new game to the first world ----
 
     [Fact]

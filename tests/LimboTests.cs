@@ -12,11 +12,6 @@ public class LimboTests : HostTest
     static LineRenderer Line(string door) => Door(door).Find("Zona/Linea0").GetComponent<LineRenderer>();
     static Transform Rombo(int i) => Door("PuertaFinal").Find("DetallesPuertaFinal/Indicadores/Indicador" + i + "/BaseFlecha/Flecha/Rombo");
 
-    GameSavedData Saved()
-    {
-        using (FileStream f = File.OpenRead(Path.Combine(Data, "EtherealSavedData.dat"))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
-    }
-
     // The limbo entered with these worlds finished (and collectibles taken).
     void Limbo(int[] estado, int[] coleccionables = null)
     {

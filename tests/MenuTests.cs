@@ -19,10 +19,6 @@ public class MenuTests : HostTest
         using (FileStream f = File.Create(Path.Combine(Data, file))) new BinaryFormatter().Serialize(f, data);
     }
 
-    GameSavedData Read(string file)
-    {
-        using (FileStream f = File.OpenRead(Path.Combine(Data, file))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
-    }
 
     static GameSavedData Save(int revision, int level, int[] worlds, int[] doors, int collected)
     {
@@ -101,7 +97,7 @@ public class MenuTests : HostTest
         Menu("click StartButton", "wait 0.3", "click Nueva2", "wait 2.9");
         Assert.Contains("sound: start", Output);
         Assert.Contains("saved: " + Slot2, Output);
-        Assert.Equal(3, Read(Slot2).revision);
+        Assert.Equal(3, Saved(Slot2).revision);
         Assert.Equal(1, PlayerPrefs.GetInt("LastSaveSlot"));
         Assert.False(Asked(1));
         Do("wait 0.2");
@@ -116,9 +112,9 @@ public class MenuTests : HostTest
         Assert.Equal("Do you want to delete previous saved data and start a new game?", Shown("ConfirmacionTexto"));
         Do("click NoButton", "wait 0.6");
         Assert.Equal(new[] { 0f, 1f }, new[] { Alpha("Confirmar"), Alpha("Slots") });
-        Assert.Equal(1, Read(Slot1).global_estado[0]);
+        Assert.Equal(1, Saved(Slot1).global_estado[0]);
         Do("click Nueva1", "wait 0.3", "click YesButton", "wait 3.1");
-        Assert.Equal(new int[4], Read(Slot1).global_estado);
+        Assert.Equal(new int[4], Saved(Slot1).global_estado);
         Assert.True(Asked(1));
     }
 
@@ -199,7 +195,7 @@ public class MenuTests : HostTest
         Play("0", "wait 0.1");
         ValoresGlobales.instance.current_save_slot = 0;
         ValoresGlobales.instance.Load();
-        GameSavedData save = Read(Slot1);
+        GameSavedData save = Saved(Slot1);
         Assert.Equal((3, -1), (save.revision, save.last_saved_level));
         Assert.Equal(new int[4], save.global_estado);
         Assert.Equal(-1, ValoresGlobales.instance.last_saved_level);

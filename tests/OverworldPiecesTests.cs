@@ -11,11 +11,6 @@ public class OverworldPiecesTests : HostTest
     static float Y(string name) => GameObject.Find(name).transform.position.y;
     static float Alpha => Get<UnityEngine.UI.Text>("TextoTutorial").color.a;
 
-    GameSavedData Saved()
-    {
-        using (FileStream f = File.OpenRead(Path.Combine(Data, "EtherealSavedData.dat"))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
-    }
-
     static void Teleport(float x)
     {
         P.transform.position = new Vector3(x, 0f, P.transform.position.z);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +39,12 @@ public abstract class HostTest : IDisposable
         GameObject go = GameObject.Find(name);
         Assert.True(go != null, "no active object " + name);
         return go.GetComponent<T>();
+    }
+
+    /// The save file of a slot (the first slot's by default) as the game wrote it.
+    protected GameSavedData Saved(string file = "EtherealSavedData.dat")
+    {
+        using (FileStream f = File.OpenRead(Path.Combine(Data, file))) return (GameSavedData)new BinaryFormatter().Deserialize(f);
     }
 
     public void Dispose()
