@@ -6,7 +6,6 @@ using Xunit;
 
 public class DoorLevelTests : HostTest
 {
-    static Personaje P => Personaje.instance;
     static Vector3 Pos => P.transform.position;
     static ValoresGlobales V => ValoresGlobales.instance;
 

@@ -6,7 +6,6 @@ using Xunit;
 
 public class FirstWorldTests : HostTest
 {
-    static Personaje P => Personaje.instance;
     static Vector3 Pos => P.transform.position;
 
     // ---- job 1: a new game to the first world ----

@@ -6,7 +6,6 @@ using Xunit;
 
 public class OverworldPiecesTests : HostTest
 {
-    static Personaje P => Personaje.instance;
     static ValoresGlobales V => ValoresGlobales.instance;
     static float Y(string name) => GameObject.Find(name).transform.position.y;
     static float Alpha => Get<UnityEngine.UI.Text>("TextoTutorial").color.a;

@@ -34,6 +34,8 @@ public abstract class HostTest : IDisposable
         foreach (string c in commands) Launcher.Execute(c);
     }
 
+    protected static Personaje P => Personaje.instance;
+
     protected static T Get<T>(string name) where T : Component
     {
         GameObject go = GameObject.Find(name);

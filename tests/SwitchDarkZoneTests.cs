@@ -5,7 +5,6 @@ using Xunit;
 
 public class SwitchDarkZoneTests : HostTest
 {
-    static Personaje P => Personaje.instance;
     static Vector3 Pos(string name) => GameObject.Find(name).transform.position;
     static Interruptor Switch => Get<Interruptor>("Interruptor");
 

@@ -121,15 +121,13 @@ namespace DG.Tweening
             => Tweens.Colour(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
-            => Tweens.Float(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; },
-                endValue, duration);
+            => Tweens.Alpha(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOColor(this Material target, Color endValue, float duration)
             => Tweens.Colour(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOFade(this Material target, float endValue, float duration)
-            => Tweens.Float(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; },
-                endValue, duration);
+            => Tweens.Alpha(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOTime(this TrailRenderer target, float endValue, float duration)
             => Tweens.Float(target, () => target.time, v => target.time = v, endValue, duration);
@@ -140,12 +138,10 @@ namespace DG.Tweening
             => Tweens.Colour(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOFade(this Image target, float endValue, float duration)
-            => Tweens.Float(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; },
-                endValue, duration);
+            => Tweens.Alpha(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOFade(this Text target, float endValue, float duration)
-            => Tweens.Float(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; },
-                endValue, duration);
+            => Tweens.Alpha(target, () => target.color, c => target.color = c, endValue, duration);
 
         public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
             => Tweens.Float(target, () => target.alpha, v => target.alpha = v, endValue, duration);

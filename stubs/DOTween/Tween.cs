@@ -166,6 +166,10 @@ namespace DG.Tweening
                     Snap(Lerp(a.y, end.y, p), snapping)));
             });
 
+        /// Tweens only the alpha of a colour, reading the other channels live.
+        internal static Tween Alpha(object target, DOGetter<Color> get, DOSetter<Color> set, float end, float duration)
+            => Float(target, () => get().a, a => { Color c = get(); c.a = a; set(c); }, end, duration);
+
         internal static Tween Colour(object target, DOGetter<Color> get, DOSetter<Color> set, Color end, float duration)
             => new Tween(target, duration, () =>
             {
