@@ -9,9 +9,7 @@ public static partial class Scenes
     {
         WorldBasics(global::Initializer.type.level, new Color(0.1f, 0.1f, 0.1f, 1f));
         // This scene's own copy (the last one; a persistent one from an earlier scene keeps its values).
-        ValoresGlobales valores = null;
-        foreach (GameObject go in Host.AllObjects())
-            if (go.name == "ValoresGlobales") valores = go.GetComponent<ValoresGlobales>();
+        ValoresGlobales valores = SceneValues;
         valores.global_estado = new[] { 1, 1, 1, 1 };
         valores.coleccionables_estado = new[] { 1, 1, 1, 0, 0, 1, 0, 0 };
         Vector3 inicio = new Vector3(-60f, 106f, 0f);

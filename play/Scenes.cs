@@ -125,11 +125,14 @@ public static partial class Scenes
         return camera;
     }
 
+    /// <summary>The global values built with the scene being built (its inspector values).</summary>
+    static ValoresGlobales SceneValues;
+
     /// <summary>The persistent objects (a later scene's copies remove themselves): global values with the
     /// six palettes, then the audio with its mixer groups. Built first so that every other Awake finds them.</summary>
     public static void Persistent()
     {
-        ValoresGlobales valores = Obj("ValoresGlobales").AddComponent<ValoresGlobales>();
+        ValoresGlobales valores = SceneValues = Obj("ValoresGlobales").AddComponent<ValoresGlobales>();
         valores.is_demo = Demo;
         valores.paleta0 = Palette(0);
         valores.paleta1 = Palette(1);

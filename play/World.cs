@@ -31,9 +31,7 @@ public static partial class Scenes
         Persistent();
         // This scene's own global values: the fresh-game arrays, as in the editor's inspector (a copy
         // that meets the menu's global values removes itself).
-        ValoresGlobales valores = null;
-        foreach (GameObject go in Host.AllObjects())
-            if (go.name == "ValoresGlobales") valores = go.GetComponent<ValoresGlobales>();
+        ValoresGlobales valores = SceneValues;
         valores.global_estado = new int[4];
         valores.tutoriales_estado = new int[2];
         valores.coleccionables_estado = new int[8];
