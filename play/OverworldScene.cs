@@ -4,10 +4,11 @@ using UnityEngine;
 public static partial class Scenes
 {
     /// <summary>Scene 2, laid out along x on the line y 0. x -10 to 10 holds: the player at the origin,
-    /// the start door `PuertaInicial` at x -6, a wall at x -10.5 closing the lines y 0 and y 2, a
-    /// two-unit block above the line at x -4..-2 (no free space past it: no jump), a one-unit wall
-    /// above the line at x 2..4 (an edge to jump up to y 2 and back), a stop point at (2.5, 2), a
-    /// second edge at x 8..10, and a one-unit wall at (-1, 4..6) for the vertical mode. The line y 0
+    /// the start door `PuertaInicial` at x -6 (a first visit brings the player out of it), a wall at
+    /// x -10.5 closing the lines y 0 and y 2, a two-unit block above the line at x -4..-2 (no free
+    /// space past it: no jump), a one-unit wall above the line at x 2..4 (an edge to jump up to y 2
+    /// and back), a stop point at (2.5, 2), a second edge at x 8..10, and a one-unit wall at
+    /// (-1, 4..6) for the vertical mode. The line y 0
     /// is free from the origin to the right. x 10 to 30 holds the zone `Zona0` (ControlZona and its
     /// CondicionEspecialZona) with the door `Puerta0` at x 24 (door 0: level 3), its trigger at x 16
     /// and its completed line along y -1.5 back to the start door; the zone's block `BloqueZona` at

@@ -59,8 +59,12 @@ public class Initializer : MonoBehaviour
             if (current_type == type.overworld)
             {
                 // CheckearStatus stored the exit door when the game was already started; a first
-                // visit has none and the player starts where the scene puts it.
+                // visit (id_puerta -1) comes out of the start door.
                 puerta_llegada = PuertaGlobal.puerta_para_salir;
+                if (!puerta_llegada && ValoresGlobales.instance.id_puerta == -1)
+                {
+                    puerta_llegada = BuscarPuerta(-1);
+                }
             }
             else if (current_type == type.level)
             {

@@ -10,7 +10,7 @@ public class DoorLevelTests : HostTest
     static ValoresGlobales V => ValoresGlobales.instance;
 
     // Scene 2: touch the trigger, leave it drifting to the door, walk into it there (the door opens).
-    static readonly string[] OpenDoor = { "wait 0.1", "hold Right 1.4", "wait 4", "hold Right 0.5", "wait 3.5" };
+    static readonly string[] OpenDoor = { "wait 1.8", "hold Right 1.85", "wait 4", "hold Right 0.5", "wait 3.5" };
     // Scene 2, the door open: step into it, Action (scene 3 loads 3 s later).
     static readonly string[] ToDoor = { "hold Right 0.15", "wait 0.3", "press Space" };
     // Scene 3 from its door: the two nodes, then the collectible and its cutscene, then back into the door.
@@ -25,7 +25,7 @@ public class DoorLevelTests : HostTest
     [Fact]
     public void TheTriggerTouchedTravelsToPuerta0AndOpensIt()
     {
-        Play("2", "wait 0.1", "hold Right 1.4", "wait 4");
+        Play("2", "wait 1.8", "hold Right 1.85", "wait 4");
         Assert.InRange(GameObject.Find("PuertaTrigger").transform.position.x, 23f, 24f);
         Assert.Equal(0, V.triggers_estado[0]);
         Do("hold Right 0.5", "wait 0.3");
@@ -137,11 +137,11 @@ public class DoorLevelTests : HostTest
     public void AUsedTriggerIsGoneOnTheNextVisitAndItsDoorOpensAtOnce()
     {
         Play("2", OpenDoor);
-        Play("2", "wait 1");
+        Play("2", "wait 1.8");
         Assert.Null(GameObject.Find("PuertaTrigger"));
         Assert.Equal(1, V.triggers_estado[0]);
         Assert.True(Open("Puerta0"));
-        Assert.Equal(Vector2.zero, (Vector2)Pos);
+        Assert.Equal(new Vector2(-6f, 0f), (Vector2)Pos);
         Assert.True(P.puede_moverse);
     }
 

@@ -1,5 +1,6 @@
 // Tests of scenes 1 and 2: a new game through the limbo's first door into the first world; moving, stopping and jumping.
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -25,8 +26,13 @@ public class FirstWorldTests : HostTest
         Do("wait 3.3");
         Assert.Contains("sound: puerta_enter", Output);
         Assert.Contains("scene loaded: 2 1 - Overworld", Output);
+        Assert.False(P.puede_moverse);
+        Do("wait 1.8");
+        // the player comes out of the start door, which opens and closes again
+        Assert.Equal(new[] { "sound: puerta_open_exit", "sound: puerta_close" },
+            Output.SkipWhile(l => l != "scene loaded: 2 1 - Overworld").Where(l => l.StartsWith("sound: puerta_")));
         Assert.True(P.puede_moverse);
-        Assert.Equal(Vector2.zero, (Vector2)Pos);
+        Assert.Equal(new Vector3(-6f, 0f, -2f), Pos);
         GameSavedData save = Saved();
         Assert.Equal(2, save.last_saved_level);
         Assert.Equal(-1, save.id_puerta);
@@ -38,7 +44,7 @@ public class FirstWorldTests : HostTest
     [Fact]
     public void HoldingLeftStopsHalfAUnitBeforeTheWallAndTheCameraFollows()
     {
-        Play("2", "wait 0.1", "hold Left 1.2");
+        Play("2", "wait 1.8", "hold Left 0.6");
         Assert.Equal(new Vector3(-9.5f, 0f, -2f), Pos);
         Assert.True(Camera.main.transform.position.x < -8f);
         LineRenderer line = P.transform.GetChild(0).GetComponent<LineRenderer>();
@@ -50,7 +56,7 @@ public class FirstWorldTests : HostTest
     [Fact]
     public void UpBesideAOneUnitWallJumpsTwoUnitsAcrossIt()
     {
-        Play("2", "wait 0.1", "hold Right 0.24", "wait 0.1");
+        Play("2", "wait 1.8", "hold Right 0.72", "wait 0.1");
         float x = Pos.x;
         Assert.InRange(x, 2.5f, 3.5f);
         Assert.True(Get<SpriteRenderer>("indicador_superior").color.a > 0f);
@@ -68,7 +74,7 @@ public class FirstWorldTests : HostTest
     [Fact]
     public void NoJumpWithoutAOneUnitWallWithFreeSpacePastIt()
     {
-        Play("2", "wait 0.1", "hold Up 0.1", "hold Down 0.1", "hold Left 0.26", "wait 0.1");
+        Play("2", "wait 1.8", "hold Up 0.1", "hold Down 0.1", "hold Right 0.3", "wait 0.1");
         Assert.InRange(Pos.x, -4f, -2f);
         Do("hold Up 0.1", "wait 0.4");
         Assert.Equal(0f, Pos.y);
@@ -78,30 +84,30 @@ public class FirstWorldTests : HostTest
     [Fact]
     public void AStopPointCatchesThePlayerOnItsCentre()
     {
-        Play("2", "wait 0.1", "hold Right 0.24", "wait 0.1", "hold Up 0.1", "wait 0.4", "hold Left 0.5");
+        Play("2", "wait 1.8", "hold Right 0.72", "wait 0.1", "hold Up 0.1", "wait 0.4", "hold Left 0.5");
         Assert.Equal(new Vector2(2.5f, 2f), (Vector2)Pos);
     }
 
     [Fact]
     public void TwoMovementLocksNeedTwoReleases()
     {
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         P.NoPuedeMoverse();
         P.NoPuedeMoverse();
         P.PuedeMoverse();
         Do("hold Left 0.2");
-        Assert.Equal(0f, Pos.x);
+        Assert.Equal(-6f, Pos.x);
         P.PuedeMoverse();
         Do("hold Left 0.2");
-        Assert.True(Pos.x < -1f);
+        Assert.True(Pos.x < -7f);
     }
 
     [Fact]
     public void ActionIsRefusedWithTheErrorOnlyOutsideATrigger()
     {
-        Play("2", "wait 0.1", "press Space", "wait 0.5");
+        Play("2", "wait 1.8", "hold Right 0.3", "wait 0.3", "press Space", "wait 0.5");
         Assert.Single(Output, "sound: error");
-        Do("hold Left 0.48", "wait 0.1", "press Space", "wait 0.5");
+        Do("hold Left 0.3", "wait 0.3", "press Space", "wait 0.5");
         Assert.True(P.inside_trigger);
         Assert.Single(Output, "sound: error");
     }
@@ -109,13 +115,15 @@ public class FirstWorldTests : HostTest
     [Fact]
     public void AVerticalPlayerStartsWithTheCameraTurnedAndMovesAlongTheTurnedAxes()
     {
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         ValoresGlobales.instance.last_tipo_movimiento = Personaje.tipo_movimiento.vertical;
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         Assert.Equal(90f, Camera.main.transform.eulerAngles.z, 2);
         Do("hold Right 0.4", "wait 0.1");
-        Assert.Equal(0f, Pos.x, 2);
+        Assert.Equal(-6f, Pos.x, 2);
         Assert.InRange(Pos.y, 4.5f, 5.5f);
+        // the one-unit wall beside x 0: Up jumps two units towards -x
+        P.transform.position = new Vector3(0f, Pos.y, Pos.z);
         Do("hold Up 0.1", "wait 0.4");
         Assert.Equal(-2f, Pos.x, 2);
     }

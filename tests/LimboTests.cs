@@ -28,7 +28,7 @@ public class LimboTests : HostTest
     public void ActionAtTheOpenStartDoorFinishesTheWorldAndTheLimboOpensPuerta1()
     {
         // The first world's round trip: its trigger, Puerta0, the level's nodes and collectible, back to the world.
-        Play("2", "wait 0.1", "hold Right 1.4", "wait 4", "hold Right 0.5", "wait 3.5", "hold Right 0.15", "wait 0.3", "press Space",
+        Play("2", "wait 1.8", "hold Right 1.85", "wait 4", "hold Right 0.5", "wait 3.5", "hold Right 0.15", "wait 0.3", "press Space",
             "wait 6", "hold Right 0.6", "wait 0.5", "hold Right 0.6", "wait 2", "hold Right 0.6", "wait 10", "hold Left 2", "wait 0.3",
             "press Space", "wait 33", "hold Left 2", "hold Left 0.5", "wait 0.3");
         Assert.True(Open("PuertaInicial"));
@@ -100,9 +100,9 @@ public class LimboTests : HostTest
     public void InTheDemoTheStartDoorLeadsToTheDemosEnd()
     {
         Boot(true);
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         Get<PuertaGlobal>("PuertaInicial").Abrir();
-        Do("wait 1", "hold Left 0.48", "wait 0.2", "press Space", "wait 4.1");
+        Do("wait 1", "press Space", "wait 4.1");
         Assert.Contains("scene loaded: 8 Demo End", Output);
         Assert.Equal(1, ValoresGlobales.instance.global_estado[0]);
     }

@@ -20,7 +20,7 @@ public class OverworldPiecesTests : HostTest
     [Fact]
     public void WalkingRightEachPieceReacts()
     {
-        Play("2", "wait 0.1", "hold Right 2.5", "wait 0.3");
+        Play("2", "wait 1.8", "hold Right 2.98", "wait 0.3");
         Assert.InRange(P.transform.position.x, 30.5f, 31.5f);
         Assert.Equal(5f, Y("BloqueAcercamiento"));
         Assert.Contains(Output, l => l.StartsWith("sound: move_on_approach_"));
@@ -50,7 +50,7 @@ public class OverworldPiecesTests : HostTest
     public void AMovedBlockIsWhereItWasLeftAfterTheLevelAndBack()
     {
         // flip the switch the RandomMechanic shows, back to Puerta0 (its trigger opens it), into level 3
-        Play("2", "wait 0.1", "hold Right 3.07", "wait 0.3", "press Space", "wait 0.8",
+        Play("2", "wait 1.8", "hold Right 3.55", "wait 0.3", "press Space", "wait 0.8",
             "hold Left 1.3", "wait 3.5", "hold Left 0.2", "wait 0.3", "press Space", "wait 6");
         Assert.Contains("scene loaded: 3 1 - Level", Output);
         int[] estados = Saved().interruptores_estado;
@@ -71,7 +71,7 @@ public class OverworldPiecesTests : HostTest
     [Fact]
     public void MoveOnApproachIgnoresTheOtherModeAndFinishesEachMoveBeforeTheNext()
     {
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         P.tipo_actual = Personaje.tipo_movimiento.vertical;
         Teleport(31f);
         Do("wait 0.4");
@@ -99,7 +99,7 @@ public class OverworldPiecesTests : HostTest
     [Fact]
     public void MoveObjectOnTriggerMovesItsObjectsOnlyOnce()
     {
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         Teleport(33.5f);
         Do("wait 0.5");
         Teleport(32f);
@@ -114,7 +114,7 @@ public class OverworldPiecesTests : HostTest
     [Fact]
     public void TriggerTextoStopsReactingOnceFullyShown()
     {
-        Play("2", "wait 0.1");
+        Play("2", "wait 1.8");
         Teleport(35.5f);
         Do("wait 0.3");
         Teleport(34f);

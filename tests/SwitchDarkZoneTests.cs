@@ -10,9 +10,9 @@ public class SwitchDarkZoneTests : HostTest
 
     // To the end wall (x 79.5), back under the cyan block (x 62.5), and up over it into the dark zone,
     // beside BloqueNega.
-    static readonly string[] IntoTheZone = { "wait 0.1", "hold Right 9", "hold Left 1.4", "hold Up 0.1", "wait 0.5" };
-    // From the start into the switch's left side (x 43.75).
-    static readonly string[] IntoTheSwitch = { "wait 0.1", "hold Right 3.5", "wait 0.3" };
+    static readonly string[] IntoTheZone = { "wait 1.8", "hold Right 9", "hold Left 1.4", "hold Up 0.1", "wait 0.5" };
+    // From the start door into the switch's left side (x 43.75).
+    static readonly string[] IntoTheSwitch = { "wait 1.8", "hold Right 3.98", "wait 0.3" };
 
     // ---- job 1: the switch ----
 
@@ -121,7 +121,7 @@ public class SwitchDarkZoneTests : HostTest
     [Fact]
     public void OutsideTheDarkZoneTheCyanBlockIsNotPushed()
     {
-        Play("2", "wait 0.1", "hold Right 9", "hold Left 1.4", "hold Down 0.2", "wait 0.5");
+        Play("2", "wait 1.8", "hold Right 9", "hold Left 1.4", "hold Down 0.2", "wait 0.5");
         Assert.False(P.nega_editor_on);
         Assert.Equal(new Vector3(62f, 1f, -7f), Pos("BloqueCian"));
         Assert.Equal(new Vector2(62.5f, 0f), (Vector2)P.transform.position);
