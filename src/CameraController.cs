@@ -2,8 +2,8 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Sits on the main camera: follows its target (the player) plus offset, faster with fast_follow,
-/// can pause, tween to a point, change target and shake.
+/// Sits on the main camera: follows its target (the player while it can move) plus offset, faster
+/// with fast_follow, can pause, tween to a point, change target and shake.
 /// </summary>
 public class CameraController : MonoBehaviour
 {
@@ -44,6 +44,13 @@ public class CameraController : MonoBehaviour
         }
 
         // La escena empieza ya centrada en el target
+        Centrar();
+    }
+
+    /// <summary>Puts the camera on its target at once (the Initializer calls it once the player is at
+    /// the arrival door).</summary>
+    public void Centrar()
+    {
         if (target)
         {
             transform.position = Destino();
@@ -66,7 +73,11 @@ public class CameraController : MonoBehaviour
         }
         desplazamiento_shake = Vector3.zero;
 
-        if (siguiendo && target)
+        // Al personaje se lo sigue mientras puede moverse: quien lo detiene mueve la cámara y la
+        // devuelve al terminar (salvo fast_follow, el salto final, que sigue al personaje detenido)
+        bool personaje_detenido = Personaje.instance && target == Personaje.instance.transform
+            && !Personaje.instance.puede_moverse && !fast_follow;
+        if (siguiendo && target && !personaje_detenido)
         {
             float vel = (fast_follow || acercamiento_rapido) ? velocidad_rapida : velocidad;
             transform.position = Vector3.Lerp(transform.position, Destino(), vel * Time.deltaTime);

@@ -98,6 +98,10 @@ public class Initializer : MonoBehaviour
             {
                 Controlador.instance.respawn_pos = posicion;
             }
+            if (CameraController.instance)
+            {
+                CameraController.instance.Centrar();
+            }
             puerta_llegada.Salir();
         }
         else

@@ -124,11 +124,18 @@ public class DoorLevelTests : HostTest
         Assert.Equal(5, line.positionCount);
         Assert.Equal(1, V.zonas_estado[0]);
         Assert.False(P.puede_moverse);
-        Do("wait 16");
+        // the rays: the camera stays at the start door while the player is held
+        Do("wait 11");
+        Assert.Contains("sound: completed_overworld_3", Output);
+        Assert.DoesNotContain("sound: completed_overworld_7", Output);
+        Assert.InRange(Camera.main.transform.position.x, -6.5f, -5.5f);
+        Do("wait 5");
         Assert.Equal(5f, GameObject.Find("BloqueZona").transform.position.y, 2);
         Assert.Contains("sound: completed_overworld_7", Output);
         Assert.True(Open("PuertaInicial"));
         Assert.True(P.puede_moverse);
+        Do("wait 1");
+        Assert.Equal(24f, Camera.main.transform.position.x, 0);
     }
 
     // ---- the rules ----
