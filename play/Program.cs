@@ -152,18 +152,19 @@ public static class Launcher
 
     // ---- the pointer ----
 
-    // The click goes to the nearest Button up from the object (a label's click reaches its button), selects it
-    // and runs its onClick when it and its canvas groups are interactable; then the frame runs (unless it quit).
+    // The click goes to the nearest Button or Slider up from the object (a label's click reaches its button),
+    // selects it and runs a button's onClick when it and its canvas groups are interactable; then the frame
+    // runs (unless it quit).
     static void Click(string name)
     {
         GameObject target = Find(name, true);
-        Button button = null;
+        Selectable button = null;
         for (Transform t = target != null ? target.transform : null; t != null && button == null; t = t.parent)
-            button = t.GetComponent<Button>();
+            button = t.GetComponent<Selectable>();
         if (button == null) { Host.Print("click: no button " + name); return; }
         if (!button.enabled || !button.IsInteractable()) { Host.Print("click: " + button.name + " is not interactable"); return; }
         button.Select();
-        button.onClick.Invoke();
+        (button as Button)?.onClick.Invoke();
         if (!Host.QuitRequested) Frame();
     }
 

@@ -132,8 +132,9 @@ public class MenuTests : HostTest
     [Fact]
     public void OptionsBackKeepsTheFileApplyWritesWhatTheNextMenuLoadReads()
     {
-        Menu("click OptionsButton", "wait 0.3");
-        Get<OptionsMenu>("Opciones").volumeSlider.value = 0.4f;
+        Menu("click OptionsButton", "wait 0.3", "click volumeSlider");
+        for (int i = 0; i < 6; i++) Do("press Left");
+        Assert.Equal(0.4f, Get<OptionsMenu>("Opciones").volumeSlider.value, 5);
         ValoresGlobales.instance.idioma_actual = 1;
         Func<int> writes = () => Output.Count(l => l == "saved: " + Config);
         int before = writes();
@@ -146,7 +147,7 @@ public class MenuTests : HostTest
         Boot(false);
         Play("0", "wait 0.1");
         Assert.Equal(1, ValoresGlobales.instance.idioma_actual);
-        Assert.Equal(0.4f, Get<OptionsMenu>("Opciones").volumeSlider.value);
+        Assert.Equal(0.4f, Get<OptionsMenu>("Opciones").volumeSlider.value, 5);
         Assert.Equal("COMENZAR", Shown("start"));
     }
 

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine (host): UI — CanvasGroup, Graphic, Text, Image, Selectable, Button (onClick), Slider, EventSystem.
+// Stand-in of the Unity engine (host): UI — CanvasGroup, Graphic, Text, Image, Selectable, Button (onClick), Slider, EventSystem (selection, a slider's arrow keys).
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -36,6 +36,16 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
         void OnDisable() => systems.Remove(this);
+
+        /// Navigation: each Left/Right key down moves the selected Slider by a tenth of its range.
+        void Update()
+        {
+            UI.Slider slider = current == this && currentSelectedGameObject != null ? currentSelectedGameObject.GetComponent<UI.Slider>() : null;
+            if (slider == null || !slider.IsInteractable()) return;
+            float step = (slider.maxValue - slider.minValue) / 10f;
+            if (Input.GetKeyDown(KeyCode.LeftArrow)) slider.value -= step;
+            if (Input.GetKeyDown(KeyCode.RightArrow)) slider.value += step;
+        }
     }
 }
 
