@@ -5,9 +5,9 @@ public static partial class Scenes
 {
     /// <summary>Scene 3, on the line y 0 between walls at x -1.5 and 60.5: the door `Puerta0` at the
     /// origin (the player comes out of it and, walking back left, stops in it to leave once it opens), the node pair `Nodos`
-    /// (`Nodo1` at x 6, `Nodo2` at x 12) among four coloured blocks, the collectible `Coleccionable0`
-    /// (id 0) at x 18. x 25 to 60 is left free. Besides: the camera's WallpaperController, the node
-    /// sprites of Controlador, the mirror camera `Kali` (Kino.Mirror) and two `Background` sprites.</summary>
+    /// (`Nodo1` at x 6, `Nodo2` at x 12) among four coloured blocks (`Bloque0`'s child `Copia`
+    /// copies its colour), the collectible `Coleccionable0` (id 0) at x 18. x 25 to 60 is left free.
+    /// Besides: the camera's WallpaperController, the node sprites of Controlador, the mirror camera `Kali` (Kino.Mirror) and two `Background` sprites.</summary>
     static void LevelScene()
     {
         Transform solidos = WorldBasics(global::Initializer.type.level, new Color(0.9f, 0.9f, 0.9f, 1f));
@@ -21,6 +21,7 @@ public static partial class Scenes
         Block("ParedDerecha", solidos, new Vector3(60.5f, 0f, 0f), new Vector2(1f, 5f));
         for (int i = 0; i < 4; i++)
             Block("Bloque" + i, solidos, new Vector3(5f + 2.5f * i, i % 2 == 0 ? 3f : -3f, 0f), new Vector2(2f, 1f));
+        Drawn("Copia", solidos.Find("Bloque0")).gameObject.AddComponent<CopyColor>();
 
         Player(Vector3.zero, Personaje.tipo_movimiento.horizontal);
         Door("Puerta0", null, Vector3.zero, false, false);

@@ -10,9 +10,10 @@ public static partial class Scenes
     /// and back), a stop point at (2.5, 2), a second edge at x 8..10, and a one-unit wall at
     /// (-1, 4..6) for the vertical mode. The line y 0
     /// is free from the origin to the right. x 10 to 30 holds the zone `Zona0` (ControlZona and its
-    /// CondicionEspecialZona) with the door `Puerta0` at x 24 (door 0: level 3), its trigger at x 16
-    /// and its completed line along y -1.5 back to the start door; the zone's block `BloqueZona` at
-    /// (28, 3), two units up once the zone opens; the saved block `SavePos0` at (12, 4).</summary>
+    /// CondicionEspecialZona) with the door `Puerta0` at x 24 (door 0: level 3), its trigger at x 16,
+    /// its collectible indicator `IndicadorColeccionable` and its completed line along y -1.5 back
+    /// to the start door; the zone's block `BloqueZona` at (28, 3), two units up once the zone
+    /// opens; the saved block `SavePos0` at (12, 4).</summary>
     static void OverworldScene()
     {
         Transform solidos = WorldBasics(global::Initializer.type.overworld, new Color(0.9f, 0.9f, 0.9f, 1f));
@@ -32,6 +33,22 @@ public static partial class Scenes
         control.condicion = zona.AddComponent<CondicionEspecialZona>();
         PuertaGlobal puerta = Door("Puerta0", zona.transform, new Vector3(24f, 0f, 0f), false, false);
         DoorTrigger(puerta, new Vector3(16f, 0f, 0f));
+        // The door's indicator of collectible 0: it turns beside the figure (`Figura`, under the door,
+        // whose first child is the door sprite) with a swaying light and a halo.
+        GameObject indicador = Obj("IndicadorColeccionable", Obj("Figura", puerta.transform).transform, new Vector3(2.1f, 2.1f, 0.9f));
+        indicador.AddComponent<SpriteRenderer>();
+        indicador.AddComponent<MoveLerpTransition>();
+        indicador.AddComponent<Rotar>();
+        GameObject luz = Obj("Luz", indicador.transform);
+        luz.AddComponent<SpriteRenderer>();
+        luz.AddComponent<TrailRenderer>();
+        SubirBajar subir = luz.AddComponent<SubirBajar>();
+        subir.direccion = new Vector3(0f, 1f, 0f);
+        subir.frecuencia_y = 2f;
+        subir.amplitud_y = .25f;
+        subir.activado = true;
+        Drawn("Halo", indicador.transform);
+        puerta.indicador_ow_coleccionable = indicador;
         DoorLine(puerta, new Vector3(24f, -1.5f, 0f), new Vector3(16f, -1.5f, 0f), new Vector3(8f, -1.5f, 0f),
             new Vector3(0f, -1.5f, 0f), new Vector3(-6f, -1.5f, 0f));
         MoveOnCompletedZone mover = Block("BloqueZona", solidos, new Vector3(28f, 3f, 0f), new Vector2(2f, 1f)).AddComponent<MoveOnCompletedZone>();

@@ -1389,6 +1389,7 @@ public class PuertaGlobal : MonoBehaviour
 		DestelloConLineas destellos = GameObject.Find("Destellos").GetComponent<DestelloConLineas>();
 		destellos.EjecutarEfecto(posicion_detalle);
 		//y destellar el detalle de la puerta
+		puerta_final.blink = blink;
 		puerta_final.StartCoroutine("ActivarDetalleFinalCoroutine", id_puerta);
 		//esperar un segundo a apagarlos y mientras vuelve a la otra luz
 		yield return new WaitForSeconds(2.0f);

@@ -71,6 +71,7 @@ public class DoorLevelTests : HostTest
         Assert.True(Camera.main.orthographicSize < 17.5f);
         Do("wait 0.9");
         Assert.NotEqual(before, Get<SpriteRenderer>("Bloque0").color);
+        Assert.Equal(Get<SpriteRenderer>("Bloque0").color, Get<SpriteRenderer>("Copia").color);
         Assert.True(GameObject.Find("Nodo2").transform.Find("Front").localScale.x > 1.2f);
         Assert.False(Open("Puerta0"));
         Do("hold Right 0.6", "wait 1.5");
@@ -136,6 +137,8 @@ public class DoorLevelTests : HostTest
         Assert.True(P.puede_moverse);
         Do("wait 1");
         Assert.Equal(24f, Camera.main.transform.position.x, 0);
+        GameObject indicador = Get<PuertaGlobal>("Puerta0").indicador_ow_coleccionable;
+        Assert.Equal((false, Vector3.zero), (indicador.activeSelf, indicador.transform.localScale));
     }
 
     // ---- the rules ----

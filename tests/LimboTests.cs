@@ -48,6 +48,7 @@ public class LimboTests : HostTest
         Assert.Equal(new Vector2(5f, 0f), (Vector2)Pos);
 
         Do("wait 15");
+        Assert.Contains("sound: blink", Output);
         Assert.True(Open("Puerta1"));
         Assert.Equal(1f, Rombo(0).localScale.x);
         Assert.Equal(0.25f, Door("PuertaFinal").Find("Coleccionables1/Coleccionable0").localScale.x);

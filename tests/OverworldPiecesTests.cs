@@ -147,6 +147,7 @@ public class OverworldPiecesTests : HostTest
         block.position = new Vector3(38f, 5f, 0f);
         block.localScale = new Vector3(-1f, 1f, 1f);
         GameObject.Find("RotPoint0").transform.position = new Vector3(35f, 4f, 0f);
+        GameObject.Find("SavePos2").transform.position = new Vector3(70f, 2f, 0f);
         P.RotarCamara(.1f);
         Do("wait 0.2");
         V.SaveOverworldCurrentState();
@@ -160,6 +161,7 @@ public class OverworldPiecesTests : HostTest
         Assert.Equal((new Vector3(38f, 5f, 0f), -1f), (block.position, block.localScale.x));
         Assert.Equal(MoveOnNega.MovementDirection.vertical, block.GetComponent<MoveOnNega>().current_movement);
         Assert.Equal(new Vector3(36f, 4f), GameObject.Find("PiezaRotacion0").transform.position);
+        Assert.Equal(new Vector3(70f, 2f, 0f), GameObject.Find("SavePos2").transform.position);
         Assert.Equal(Personaje.tipo_movimiento.vertical, P.tipo_actual);
         Assert.Equal(90f, Camera.main.transform.eulerAngles.z, 2);
 

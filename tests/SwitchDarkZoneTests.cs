@@ -9,7 +9,7 @@ public class SwitchDarkZoneTests : HostTest
     static Interruptor Switch => Get<Interruptor>("Interruptor");
 
     // To the end wall (x 79.5), back under the cyan block (x 62.5), and up over it into the dark zone,
-    // beside BloqueNega.
+    // beside SavePos2.
     static readonly string[] IntoTheZone = { "wait 1.8", "hold Right 9", "hold Left 1.4", "hold Up 0.1", "wait 0.5" };
     // From the start door into the switch's left side (x 43.75).
     static readonly string[] IntoTheSwitch = { "wait 1.8", "hold Right 3.98", "wait 0.3" };
@@ -48,7 +48,7 @@ public class SwitchDarkZoneTests : HostTest
         Play("2", IntoTheZone);
         Assert.True(P.nega_editor_on);
         Do("hold Right 0.5", "wait 0.1");
-        Assert.Equal(new Vector3(P.transform.position.x + 1f, 2f, 0f), Pos("BloqueNega"));
+        Assert.Equal(new Vector3(P.transform.position.x + 1f, 2f, 0f), Pos("SavePos2"));
         Assert.True(P.transform.position.x > 66f);
         Do("hold Left 1", "hold Up 0.1", "wait 0.5");
         Assert.Equal(new Vector3(62f, 2f, -7f), Pos("BloqueCian"));
@@ -62,7 +62,7 @@ public class SwitchDarkZoneTests : HostTest
     {
         Play("2", IntoTheZone);
         Do("hold Right 1.5", "hold Right 0.3", "wait 0.1");
-        Assert.Equal(new Vector3(79.5f, 2f, 0f), Pos("BloqueNega"));
+        Assert.Equal(new Vector3(79.5f, 2f, 0f), Pos("SavePos2"));
         Assert.Equal(78.5f, P.transform.position.x);
 
         Do("hold Left 1.5", "hold Down 0.1", "wait 0.5", "hold Left 1.3", "wait 0.2");
@@ -115,7 +115,7 @@ public class SwitchDarkZoneTests : HostTest
         Assert.Equal(new Vector2(62.5f, 2f), (Vector2)P.transform.position);
         Do("wait 0.1", "hold Up 0.1", "wait 0.3");
         Assert.Equal(2, Output.Count(l => l == "sound: error"));
-        Assert.Equal(new Vector3(63.5f, 2f, 0f), Pos("BloqueNega"));
+        Assert.Equal(new Vector3(63.5f, 2f, 0f), Pos("SavePos2"));
     }
 
     [Fact]
