@@ -7,7 +7,8 @@ public static partial class Scenes
     /// origin (the player comes out of it and, walking back left, stops in it to leave once it opens), the node pair `Nodos`
     /// (`Nodo1` at x 6, `Nodo2` at x 12) among four coloured blocks (`Bloque0`'s child `Copia`
     /// copies its colour), the collectible `Coleccionable0` (id 0) at x 18. x 25 to 60 is left free.
-    /// Besides: the camera's WallpaperController, the node sprites of Controlador, the mirror camera `Kali` (Kino.Mirror) and two `Background` sprites.</summary>
+    /// Besides: the camera's WallpaperController, the node sprites of Controlador, the mirror camera
+    /// `Kali` (Kino.Mirror) and two `Background` sprites.</summary>
     static void LevelScene()
     {
         Transform solidos = WorldBasics(global::Initializer.type.level, new Color(0.9f, 0.9f, 0.9f, 1f));

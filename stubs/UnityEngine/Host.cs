@@ -50,13 +50,6 @@ namespace UnityEngine
         /// One frame (1/60 s), a pending LoadScene included at its end.
         public static void Step() => Engine.Step();
 
-        /// Steps for Mathf.RoundToInt(seconds * 60) frames, stopping early once QuitRequested.
-        public static void Run(float seconds)
-        {
-            int frames = Mathf.RoundToInt(seconds * 60f);
-            for (int i = 0; i < frames && !QuitRequested; i++) Engine.Step();
-        }
-
         /// Every live scene object, active or not (templates excluded), in creation order.
         public static IEnumerable<GameObject> AllObjects() => new List<GameObject>(Engine.LiveObjects());
     }

@@ -50,7 +50,6 @@ namespace UnityEngine
         internal CustomYieldInstruction custom;
         internal Coroutine waitFor;
         internal Coroutine() { }
-        internal bool Runs(IEnumerator e) => stack.Count > 0 && ReferenceEquals(stack[0], e);
     }
 
     public static class Time
@@ -84,7 +83,6 @@ namespace UnityEngine
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static long invokeSeq;
         static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly List<(Object obj, double at)> timedDestroy = new List<(Object, double)>();
 
         internal sealed class SceneEntry { public int index; public string name, path; public Action build; }
         internal static readonly List<SceneEntry> buildList = new List<SceneEntry>();
@@ -99,7 +97,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) Kill(g);
             foreach (GameObject g in prefabs) Kill(g);
             objects.Clear(); prefabs.Clear();
-            startQueue.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
+            startQueue.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             buildList.Clear(); activeScene = null; pendingLoad = null;
             building = 0; prefabDepth = 0;
             frameCount = 0; time = 0; fixedTime = 0; fixedDeltaTime = 0.02f; inFixed = false; inEndOfFrame = false;
@@ -479,10 +477,9 @@ namespace UnityEngine
 
         // ---------- Destroy ----------
 
-        internal static void DestroyLater(Object o, float delay)
+        internal static void DestroyLater(Object o)
         {
             if (Object.IsNull(o)) return;
-            if (delay > 0f) { timedDestroy.Add((o, time + delay)); return; }
             if (o is GameObject g) { if (g.pendingDestroy) return; g.pendingDestroy = true; }
             else if (o is Component c)
             {
@@ -495,8 +492,6 @@ namespace UnityEngine
 
         static void ProcessDestroys()
         {
-            for (int i = timedDestroy.Count - 1; i >= 0; i--)
-                if (timedDestroy[i].at <= time + 1e-6) { Object o = timedDestroy[i].obj; timedDestroy.RemoveAt(i); DestroyLater(o, 0f); }
             for (int round = 0; round < 100 && pendingDestroy.Count > 0; round++)
             {
                 Object[] batch = pendingDestroy.ToArray();

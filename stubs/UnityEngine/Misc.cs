@@ -12,8 +12,6 @@ namespace UnityEngine
     public class Material : Object
     {
         Color col = Color.white;
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, Color> colors = new Dictionary<string, Color>();
         Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
         internal Material(string name) { this.name = name; }
@@ -21,17 +19,11 @@ namespace UnityEngine
         internal Material Copy(string newName) => new Material(newName)
         {
             col = col,
-            floats = new Dictionary<string, float>(floats),
-            colors = new Dictionary<string, Color>(colors),
             offsets = new Dictionary<string, Vector2>(offsets),
         };
         internal override Object CloneAsset() => Copy(name + "(Clone)");
 
         public Color color { get => col; set => col = value; }
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetColor(string name, Color value) { if (name == "_Color") col = value; else colors[name] = value; }
-        public Color GetColor(string name) => name == "_Color" ? col : colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
     }
@@ -127,10 +119,8 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        bool playing;
-        public bool isPlaying => playing;
-        public void Play() => playing = true;
-        public void Stop() => playing = false;
+        public void Play() { }
+        public void Stop() { }
         public void Clear() { }
     }
 
@@ -140,7 +130,6 @@ namespace UnityEngine
     {
         internal const float Aspect = 16f / 9f;
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
         public int cullingMask { get; set; } = -1;
 
@@ -168,11 +157,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
+        Return = 13, Escape = 27, Space = 32, A = 97, D = 100, F = 102, P = 112, S = 115, W = 119,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, RightControl = 305,
     }
 
     /// Keys come from Host.Held, read at the start of each frame.
@@ -198,7 +184,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => now.Contains(key);
         public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
 
         /// -1, 0 or 1 from the axis's keys (no smoothing).
         public static float GetAxis(string axisName)
@@ -209,11 +194,9 @@ namespace UnityEngine
             foreach (KeyCode k in axis.positive) if (now.Contains(k)) { v += 1f; break; }
             return v;
         }
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         static KeyCode[] ButtonKeys(string name) =>
             Buttons.TryGetValue(name, out KeyCode[] keys) ? keys : throw new ArgumentException("Input Button " + name + " is not setup.");
-        public static bool GetButton(string buttonName) => Array.Exists(ButtonKeys(buttonName), GetKey);
         public static bool GetButtonDown(string buttonName)
         {
             KeyCode[] keys = ButtonKeys(buttonName);
@@ -233,7 +216,6 @@ namespace UnityEngine
         internal static void Reset() { builders.Clear(); templates.Clear(); placeholders.Clear(); }
 
         public static Object Load(string path) => Load(path, null);
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         /// A prefab the host registered under path (or its component of the type asked), else a blank
         /// AudioClip, Material or Sprite named after the path's last part, else null. Without a type,
@@ -324,16 +306,8 @@ namespace UnityEngine
         static void Set(string key, object value) { Values[key] = value; Save(); }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 
         public static void Save()
         {
@@ -417,24 +391,11 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public RequireComponent(Type requiredComponent) { }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public abstract class PropertyAttribute : Attribute { }
-    public sealed class SpaceAttribute : PropertyAttribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
+    public sealed class SpaceAttribute : PropertyAttribute { }
 }

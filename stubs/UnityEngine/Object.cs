@@ -36,9 +36,8 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        /// Destroys the object at the end of the frame (after t seconds if given).
-        public static void Destroy(Object obj) => Engine.DestroyLater(obj, 0f);
-        public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
+        /// Destroys the object at the end of the frame.
+        public static void Destroy(Object obj) => Engine.DestroyLater(obj);
 
         /// Keeps the object's root GameObject across scene loads.
         public static void DontDestroyOnLoad(Object target)
@@ -57,8 +56,6 @@ namespace UnityEngine
             (T)Engine.Instantiate(original, parent, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Engine.Instantiate(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Engine.Instantiate(original, parent, true, position, rotation);
 
         /// The first component of type T on an active scene object (creation order).
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -107,7 +104,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string tag) => _tag == tag;
 
         public void SetActive(bool value)
         {
@@ -158,31 +154,6 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed && c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            foreach (GameObject g in transform.Subtree(includeInactive))
-            {
-                Component c = g.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default;
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            foreach (GameObject g in transform.Subtree(includeInactive)) list.AddRange(g.GetComponents<T>());
-            return list.ToArray();
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parentT)
-            {
-                if (!t.owner.activeInHierarchy) continue;
-                Component c = t.owner.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default;
-        }
 
         /// The first active scene object with that name; a name with '/' is a path from a root object.
         public static GameObject Find(string name)
@@ -211,11 +182,6 @@ namespace UnityEngine
             foreach (GameObject g in Engine.LiveObjects()) if (g.tag == tag && g.activeInHierarchy) list.Add(g);
             return list.ToArray();
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.LiveObjects()) if (g.tag == tag && g.activeInHierarchy) return g;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -227,13 +193,8 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
         public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string tag) => owner.tag == tag;
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -256,17 +217,13 @@ namespace UnityEngine
     {
         [NoCopy] internal bool awoken, started, enableSent, queued;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => Engine.StartCoroutine(this, methodName, null, false);
         public Coroutine StartCoroutine(string methodName, object value) => Engine.StartCoroutine(this, methodName, value, true);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => ReferenceEquals(c, routine));
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.Runs(routine));
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         /// Calls the method with that name (private ones too) after time seconds.
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
     }
 
     public class Transform : Component, IEnumerable
@@ -308,7 +265,6 @@ namespace UnityEngine
         }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }

@@ -312,8 +312,6 @@ namespace UnityEngine
             First(QueryBox(point, size, angle), layerMask);
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
             All(QueryBox(point, size, angle), layerMask);
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            First(Shape2D.Circle(point.x, point.y, radius), layerMask);
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             All(Shape2D.Circle(point.x, point.y, radius), layerMask);
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }
 
@@ -25,11 +24,7 @@ namespace UnityEngine.EventSystems
 
         internal static void ResetAll() => systems.Clear();
 
-        public static EventSystem current
-        {
-            get => systems.Count > 0 ? systems[0] : null;
-            set { systems.Remove(value); if (!Object.IsNull(value)) systems.Insert(0, value); }
-        }
+        public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
         public GameObject currentSelectedGameObject => Object.IsNull(selected) ? null : selected;
         public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
@@ -66,10 +61,7 @@ namespace UnityEngine.UI
         public virtual string text { get => content; set => content = value; }
     }
 
-    public class Image : MaskableGraphic
-    {
-        public Sprite sprite { get; set; }
-    }
+    public class Image : MaskableGraphic { }
 
     public class Selectable : UIBehaviour
     {
@@ -96,8 +88,6 @@ namespace UnityEngine.UI
         {
             readonly List<UnityAction> listeners = new List<UnityAction>();
             public void AddListener(UnityAction call) => listeners.Add(call);
-            public void RemoveListener(UnityAction call) => listeners.Remove(call);
-            public void RemoveAllListeners() => listeners.Clear();
             public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
         }
 
