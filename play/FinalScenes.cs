@@ -3,15 +3,10 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// <summary>Scene 30: a level whose player starts inside the end zone. Started alone, its global values
-    /// are those of a game with the four worlds done and some collectibles taken (pairs 2, 1, 1, 0).</summary>
+    /// <summary>Scene 30: a level whose player starts inside the end zone.</summary>
     static void FinalScene()
     {
         WorldBasics(global::Initializer.type.level, new Color(0.1f, 0.1f, 0.1f, 1f));
-        // This scene's own copy (the last one; a persistent one from an earlier scene keeps its values).
-        ValoresGlobales valores = SceneValues;
-        valores.global_estado = new[] { 1, 1, 1, 1 };
-        valores.coleccionables_estado = new[] { 1, 1, 1, 0, 0, 1, 0, 0 };
         Vector3 inicio = new Vector3(-60f, 106f, 0f);
         // Here the player's child 4 is the circle's glow `destello` (EndLevelController moves it over and
         // names it "4-Destello"), so the player's own glow goes.

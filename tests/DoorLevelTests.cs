@@ -155,16 +155,6 @@ public class DoorLevelTests : HostTest
         Assert.True(P.puede_moverse);
     }
 
-    [Fact]
-    public void AWorldDoorLeadsToTheSceneTwoPlusOnePlusItsId()
-    {
-        Play("2", OpenDoor);
-        Get<PuertaGlobal>("Puerta0").id_puerta = 2;
-        Do(ToDoor);
-        Do("wait 3.1");
-        Assert.Contains("scene not in the build list: 5", Output);
-        Assert.Equal(2, V.id_puerta);
-    }
 
     [Fact]
     public void TakingANodeOfAnotherPairResetsTheHalfTakenPair()

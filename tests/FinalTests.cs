@@ -16,6 +16,17 @@ public class FinalTests : HostTest
         for (int i = 0; i < 8; i++) Do("hold Up 0.1", i < 4 ? "wait 1.1" : "wait 2.1");
     }
 
+    // Scene 30 reached from a game with the four worlds done and the collectible pairs 1,1 | 1,0 | 0,1 | 0,0.
+    void Final(params string[] commands)
+    {
+        Play("Final");
+        ValoresGlobales.instance.global_estado = new[] { 1, 1, 1, 1 };
+        ValoresGlobales.instance.coleccionables_estado = new[] { 1, 1, 1, 0, 0, 1, 0, 0 };
+        Play("Final");
+        Output.Clear();
+        Do(commands);
+    }
+
     static string[] Sounds(System.Collections.Generic.List<string> output)
     {
         return output.Where(l => l.StartsWith("sound: ") && !l.StartsWith("sound: musica") && !l.StartsWith("sound: ambiente") && l != "sound: movimiento").ToArray();
@@ -24,7 +35,7 @@ public class FinalTests : HostTest
     [Fact]
     public void FinalLevelSendsTheRhombusesJumpsThemAndRunsTheEndingIntoScene31()
     {
-        Play("Final", "wait 3.1");
+        Final("wait 3.1");
         Assert.Equal(new Vector3(-60f, 121.5f, -10f), Camera.main.transform.position);
         Assert.Null(GameObject.Find("Darkness"));
         for (int i = 0; i < 4; i++) Do("hold Up 0.1", "wait 1.1");
@@ -41,6 +52,12 @@ public class FinalTests : HostTest
         Assert.Contains("sound: credits", Output);
         Assert.True(Personaje.instance.transform.position.y > 1000f);
         Assert.Equal(2600f, GameObject.Find("CreditosScroll").transform.localPosition.y, 1);
+        // the game is finished: the end count starts at one and the slot's save is the reset one
+        Assert.Equal(1, PlayerPrefs.GetInt("0_end_count"));
+        GameSavedData save = Saved();
+        Assert.Equal(-1, save.last_saved_level);
+        Assert.Equal(new int[4], save.global_estado);
+        Assert.Equal(new int[8], save.coleccionables_estado);
         Do("wait 50");
         Assert.Equal(Color.white, Get<Image>("fondo_opaco").color);
         Do("wait 3");
@@ -88,8 +105,8 @@ public class FinalTests : HostTest
     [Fact]
     public void CollectiblesReleasedPerRhombusFollowTheSavedPairs()
     {
-        // The scene's saved collectibles are 1,1 | 1,0 | 0,1 | 0,0: two, one, one and none.
-        Play("Final");
+        // The saved collectibles 1,1 | 1,0 | 0,1 | 0,0: two, one, one and none.
+        Final();
         Transform rombos = Get<EndLevelController>("EndLevelController").rombos_final;
         Transform[,] holders = new Transform[4, 2];
         for (int i = 0; i < 4; i++) for (int j = 0; j < 2; j++) holders[i, j] = rombos.GetChild(i).GetChild(1).GetChild(j);
@@ -107,18 +124,10 @@ public class FinalTests : HostTest
     }
 
     [Fact]
-    public void EndCountStartsAtOneAndAddsOneAndTheSlotSaveIsTheResetOne()
+    public void ASecondFinishOnTheResetSaveAddsOneToTheEndCountAndReleasesNoCollectible()
     {
-        Play("Final");
-        SendAndJump();
-        Do("hold Up 0.1", "wait 175");
-        Assert.Equal(1, PlayerPrefs.GetInt("0_end_count"));
-        GameSavedData save = Saved();
-        Assert.Equal(-1, save.last_saved_level);
-        Assert.Equal(new int[4], save.global_estado);
-        Assert.Equal(new int[8], save.coleccionables_estado);
-
-        // Played again on the reset slot: no collectible to release.
+        // The slot already finished once: its save is the reset one, as the scene starts alone.
+        PlayerPrefs.SetInt("0_end_count", 1);
         Play("Final");
         SendAndJump();
         Do("hold Up 0.1", "wait 175");

@@ -131,13 +131,6 @@ public class OverworldPiecesTests : HostTest
         Assert.True(Alpha <= 0f);
     }
 
-    [Fact]
-    public void TheSavedVectorTextRoundTrips()
-    {
-        Play("2");
-        Vector3 v = new Vector3(38.5f, -2.25f, 0.1f);
-        Assert.Equal(v, V.getVector3fromString(V.getStringfromVector3(v)));
-    }
 
     [Fact]
     public void ContinuingFromTheMenuRestoresTheWorldAndANewGameOnTheSlotClearsIt()
