@@ -155,7 +155,6 @@ public class DoorLevelTests : HostTest
         Assert.True(P.puede_moverse);
     }
 
-
     [Fact]
     public void TakingANodeOfAnotherPairResetsTheHalfTakenPair()
     {

@@ -131,7 +131,6 @@ public class OverworldPiecesTests : HostTest
         Assert.True(Alpha <= 0f);
     }
 
-
     [Fact]
     public void ContinuingFromTheMenuRestoresTheWorldAndANewGameOnTheSlotClearsIt()
     {
