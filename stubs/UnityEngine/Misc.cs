@@ -262,20 +262,20 @@ namespace UnityEngine
         public static void LogError(object message) => Host.Print(Text(message));
     }
 
-    /// Kept in playerprefs.txt in Host.DataPath (one "type key value" line each), written on every Set.
+    /// Kept in playerprefs.txt in Host.DataPath (one "int key value" line each), written on every SetInt.
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> values;
+        static Dictionary<string, int> values;
 
         internal static void ResetCache() => values = null;
         static string FilePath => Path.Combine(Host.DataPath, "playerprefs.txt");
 
-        static Dictionary<string, object> Values
+        static Dictionary<string, int> Values
         {
             get
             {
                 if (values != null) return values;
-                values = new Dictionary<string, object>();
+                values = new Dictionary<string, int>();
                 if (!File.Exists(FilePath)) return values;
                 foreach (string line in File.ReadAllLines(FilePath))
                 {
@@ -283,8 +283,6 @@ namespace UnityEngine
                     if (parts.Length != 3) continue;
                     string key = Unescape(parts[1]), v = Unescape(parts[2]);
                     if (parts[0] == "int" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) values[key] = i;
-                    else if (parts[0] == "float" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) values[key] = f;
-                    else if (parts[0] == "string") values[key] = v;
                 }
                 return values;
             }
@@ -303,21 +301,16 @@ namespace UnityEngine
             return sb.ToString();
         }
 
-        static void Set(string key, object value) { Values[key] = value; Save(); }
-
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static void SetInt(string key, int value) { Values[key] = value; Save(); }
+        public static int GetInt(string key) => Values.TryGetValue(key, out int i) ? i : 0;
 
         public static void Save()
         {
             var sb = new StringBuilder();
             foreach (var kv in Values)
             {
-                string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture)
-                    : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-                sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
+                string v = kv.Value.ToString(CultureInfo.InvariantCulture);
+                sb.Append("int\t").Append(Escape(kv.Key)).Append('\t').Append(v).Append('\n');
             }
             Directory.CreateDirectory(Host.DataPath);
             File.WriteAllText(FilePath, sb.ToString());
