@@ -37,7 +37,7 @@ public static partial class Scenes
         tres.element1 = Drawn("Elemento1", tres.transform);
         tres.element1.localPosition = new Vector3(3f, 0f, 0f);
         tres.element2 = Drawn("Elemento2", tres.transform);
-        tres.element2.localPosition = new Vector3(-3f, 0f, 0f);
+        tres.element2.localPosition = new Vector3(-2f, 0f, 0f);
         tres.element11 = Drawn("Elemento11", tres.transform);
         tres.element22 = Drawn("Elemento22", tres.transform);
         tres.initial_point11 = Obj("Inicial11", tres.transform, new Vector3(1f, 2f, 0f)).transform;

@@ -5,9 +5,10 @@ public static partial class Scenes
 {
     /// <summary>Scene 1: the line from x -10 to 26 between two walls; the player at the origin, the
     /// world doors `Puerta0`..`Puerta3` to its right (door n leads to world n), each with its zone's
-    /// two lines (`LimboDoorZone`), `PuertaFinal` to its left with its four indicators, its four
-    /// collectible rings and its glow (`GlowFinal`); the limbo's music (`LimboController`), its
-    /// flashes (`Destellos`) and the pieces the four worlds finished hide (`Solidos`, `RandomShapes`).</summary>
+    /// two lines (`LimboDoorZone`; the second has no halo), `PuertaFinal` to its left with its four
+    /// indicators, its four collectible rings and its glow (`GlowFinal`); the limbo's music
+    /// (`LimboController`), its flashes (`Destellos`) and the pieces the four worlds finished hide
+    /// (`Solidos`, `RandomShapes`).</summary>
     static void LimboScene()
     {
         Transform solidos = WorldBasics(global::Initializer.type.limbo, Color.black);
@@ -22,7 +23,7 @@ public static partial class Scenes
             PuertaGlobal puerta = Door("Puerta" + i, null, new Vector3(5f + 5f * i, 0f, 0f), true, false);
             Transform zona = Obj("Zona", puerta.transform).transform;
             ZoneLine("Linea0", zona, halo, 1f);
-            ZoneLine("Linea1", zona, halo, -1f);
+            ZoneLine("Linea1", zona, null, -1f);
             puerta.gameObject.AddComponent<LimboDoorZone>();
         }
 
@@ -45,7 +46,7 @@ public static partial class Scenes
     }
 
     // A line of a door's zone: from the door up (side 1) or down (-1) and then left, through the
-    // points of its child `Puntos`; its halo runs along it while it is drawn.
+    // points of its child `Puntos`; its halo, if it has one, runs along it while it is drawn.
     static void ZoneLine(string name, Transform zona, GameObject halo, float side)
     {
         GameObject go = Obj(name, zona);

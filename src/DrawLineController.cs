@@ -60,7 +60,8 @@ public class DrawLineController : MonoBehaviour
         int cantidad_puntos = transform.GetChild(0).childCount;
         Vector3 last_pos = transform.GetChild(0).GetChild(transform.GetChild(0).childCount - 1).position;
 
-        point_halo.transform.DOScale(original_halo_scale, 1f);
+        if (point_halo)
+            point_halo.transform.DOScale(original_halo_scale, 1f);
 
         for (int i = 0; i < cantidad_puntos; i++) 
         {
@@ -83,18 +84,21 @@ public class DrawLineController : MonoBehaviour
                 previous_pos = previous_pos + ((next_pos - previous_pos) * Time.deltaTime * velocidad);
                 _line.SetPosition(i, previous_pos);
 
-                point_halo.transform.position = previous_pos;
+                if (point_halo)
+                    point_halo.transform.position = previous_pos;
 
                 yield return new WaitForEndOfFrame();
 
                 velocidad = velocidad * 1.1f;
             }
             
-            point_halo.transform.position = next_pos;
+            if (point_halo)
+                point_halo.transform.position = next_pos;
             _line.SetPosition(i, next_pos);
         }
         
-        point_halo.transform.DOScale(Vector3.zero, 1f);
+        if (point_halo)
+            point_halo.transform.DOScale(Vector3.zero, 1f);
 
         if (_limboZone)
         {

@@ -137,7 +137,7 @@ public class EndLevelController : MonoBehaviour
 
 		// Converts linear gain to decibels, e.g. 0.75 gives about -2.5 dB. A value of 0 would give
 		// negative infinity.
-		AudioController.instance.mixer_layers.audioMixer.SetFloat("param_volume_layers", Mathf.Log(volume_layers) * 20.00f);
+		AudioController.instance.mixer_layers.audioMixer.SetFloat("param_volume_layers", Mathf.Log10(volume_layers) * 20.00f);
 	}
 
 	void AcomodarRotacionCamara()

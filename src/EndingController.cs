@@ -140,7 +140,8 @@ public class EndingController : MonoBehaviour
 
         partes.gameObject.SetActive(false);
 
-        for (int i = 1; i < partes.childCount; i++)
+        // The central diamond has left Parte1, so the parts now start at index 0.
+        for (int i = 0; i < partes.childCount; i++)
         {
             for (int j = 0; j < partes.GetChild(i).childCount; j++)
             {
@@ -156,8 +157,8 @@ public class EndingController : MonoBehaviour
             la_onda.GetComponent<OndaController>().EjecutarOnda(rombo_central.position, rombo_central.localScale, rombo_central.localScale * (2f + 0.5f * i), 1f + 0.5f * i, Color.white);
         }
 
-        DOTween.Kill(bloom.intensity);
-        DOTween.To(() => bloom.intensity , x => bloom.intensity = x, 0f, 2f);
+        DOTween.Kill(bloom);
+        DOTween.To(() => bloom.intensity , x => bloom.intensity = x, 0f, 2f).SetTarget(bloom);
 
         yield return new WaitForSeconds(2f);
 

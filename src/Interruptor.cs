@@ -502,7 +502,8 @@ public class Interruptor : MecanicaGeneral
                 {
                     if (col.gameObject.layer == 8)
                     {
-                        col.GetComponent<ShapeConColor>().BlockedGlow();
+                        if (col.GetComponent<ShapeConColor>())
+                            col.GetComponent<ShapeConColor>().BlockedGlow();
                     } else if (col.GetComponent<Personaje>())
                     {
                         col.GetComponent<Personaje>().PersonajeError();

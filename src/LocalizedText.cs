@@ -327,7 +327,7 @@ public class LocalizedText : MonoBehaviour
             "Generic Evil Business LTD(Painterly)"  +
             "\n\n\n\n\n\n\n\n\n\n\n\n\n\n\n\n" +
             "We deeply want to thank our families, our friends and everyone that helped and supported us over this past years. " +
-            "The development of this game was a rollercoaster but overall a great, humbling and enriching experience." +
+            "The development of this game was a rollercoaster but overall a great, humbling and enriching experience. " +
             "We want to honor those developers and artists that inspired us trying to keep up the legacy of this craftment." +
             "\n\n" +
             "We hope we have respected your time and that you leave the world of ETHEREAL carrying a small part with you." +

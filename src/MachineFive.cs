@@ -91,11 +91,11 @@ public class MachineFive : MonoBehaviour
         onda.DOScale(15f, duracion0).SetEase(Ease.OutCubic);
 
 
-        DOTween.Kill(rec.fade_value);
+        DOTween.Kill(rec);
         rec.fade_value = 1.0f;
         // Fade lasts 25% longer than the grow: 1.0 s scale, 1.25 s fade.
         float duracion1 = duracion0 + (0.25f * duracion0);
-        DOTween.To(() => rec.fade_value, x => rec.fade_value = x, 0,  duracion1);
+        DOTween.To(() => rec.fade_value, x => rec.fade_value = x, 0,  duracion1).SetTarget(rec);
     }
 
     /// <summary>

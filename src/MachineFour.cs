@@ -31,8 +31,7 @@ public class MachineFour : MonoBehaviour
     void Update()
     {
         float speed_element = speed_move;
-        // The follower uses speed_move too, so speed_follow has no effect here.
-        float speed_follower = speed_move;
+        float speed_follower = speed_follow;
 
         if (to_initial) //Voy a 1
         {

@@ -31,9 +31,9 @@ public class MachineThree : MonoBehaviour
         _lineB.endWidth = 0.25f * scalador;
         _lineB.material = line_mat;
 
-        // Measured between element1 and element2 but compared below with ref_point to element1;
-        // the ratio is only in 0 to 1 while that distance stays under this one.
-        distancia_maxima = Vector2.Distance(element1.position, element2.position);
+        // Distance at start is taken as the maximum of the ref_point to element1 distance that
+        // drives the slide below.
+        distancia_maxima = Vector2.Distance(ref_point.position, element1.position);
 
         rotate_speed = Random.Range(2.5f, 2.5f + (rotate_speed * 0.25f));
 

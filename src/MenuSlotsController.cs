@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using UnityEngine;
@@ -97,14 +98,23 @@ public class MenuSlotsController : MonoBehaviour
 
 
             binFormatter = new BinaryFormatter();
+            binFormatter.Binder = new ValoresGlobales.SavedDataBinder();
             //abro la ruta que le digo que es Application.persistentDataPath, osea a donde sea que u unity quiera guardar
             //y obtengo el file, que es lo que previamente guarde con Save
             //FileMode indica el tipo de File a abrir. Open sirve para cuando haya que leerlo, osea LOAD
             fStream = File.Open(Application.persistentDataPath + URL_SAVE_DATA_1, FileMode.Open);
-            GameSavedData gameSavedData = (GameSavedData)binFormatter.Deserialize(fStream);
+            GameSavedData gameSavedData = null;
+            try
+            {
+                gameSavedData = binFormatter.Deserialize(fStream) as GameSavedData;
+            }
+            catch (SerializationException)
+            {
+                // A damaged file, or one holding other types than a save's, shows the slot as empty.
+            }
             fStream.Close();
 
-            if (gameSavedData.version + "." + gameSavedData.revision == ValoresGlobales.instance.GetVersion())
+            if (gameSavedData != null && gameSavedData.version + "." + gameSavedData.revision == ValoresGlobales.instance.GetVersion())
             {
 
                 data_exists_0 = true;
@@ -183,14 +193,23 @@ public class MenuSlotsController : MonoBehaviour
 
 
             binFormatter = new BinaryFormatter();
+            binFormatter.Binder = new ValoresGlobales.SavedDataBinder();
             //abro la ruta que le digo que es Application.persistentDataPath, osea a donde sea que u unity quiera guardar
             //y obtengo el file, que es lo que previamente guarde con Save
             //FileMode indica el tipo de File a abrir. Open sirve para cuando haya que leerlo, osea LOAD
             fStream = File.Open(Application.persistentDataPath + URL_SAVE_DATA_2, FileMode.Open);
-            GameSavedData gameSavedData = (GameSavedData)binFormatter.Deserialize(fStream);
+            GameSavedData gameSavedData = null;
+            try
+            {
+                gameSavedData = binFormatter.Deserialize(fStream) as GameSavedData;
+            }
+            catch (SerializationException)
+            {
+                // A damaged file, or one holding other types than a save's, shows the slot as empty.
+            }
             fStream.Close();
 
-            if (gameSavedData.version + "." + gameSavedData.revision == ValoresGlobales.instance.GetVersion())
+            if (gameSavedData != null && gameSavedData.version + "." + gameSavedData.revision == ValoresGlobales.instance.GetVersion())
             {
 
                 data_exists_1 = true;
@@ -270,14 +289,23 @@ public class MenuSlotsController : MonoBehaviour
 
 
             binFormatter = new BinaryFormatter();
+            binFormatter.Binder = new ValoresGlobales.SavedDataBinder();
             //abro la ruta que le digo que es Application.persistentDataPath, osea a donde sea que u unity quiera guardar
             //y obtengo el file, que es lo que previamente guarde con Save
             //FileMode indica el tipo de File a abrir. Open sirve para cuando haya que leerlo, osea LOAD
             fStream = File.Open(Application.persistentDataPath + URL_SAVE_DATA_3, FileMode.Open);
-            GameSavedData gameSavedData = (GameSavedData)binFormatter.Deserialize(fStream);
+            GameSavedData gameSavedData = null;
+            try
+            {
+                gameSavedData = binFormatter.Deserialize(fStream) as GameSavedData;
+            }
+            catch (SerializationException)
+            {
+                // A damaged file, or one holding other types than a save's, shows the slot as empty.
+            }
             fStream.Close();
 
-            if (gameSavedData.version + "." + gameSavedData.revision == ValoresGlobales.instance.GetVersion())
+            if (gameSavedData != null && gameSavedData.version + "." + gameSavedData.revision == ValoresGlobales.instance.GetVersion())
             {
 
                 data_exists_2 = true;

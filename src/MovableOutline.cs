@@ -48,7 +48,10 @@ public class MovableOutline : MonoBehaviour
         // Only the first MovableOutline on the object survives, so a second AddComponent cannot
         // create duplicate line renderers.
         if (GetComponent<MovableOutline>() != this)
+        {
             Destroy(this);
+            return;
+        }
 
         current_offset = Vector3.zero;
 

@@ -60,7 +60,9 @@ public class MoveOnApproach : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.tag == "Player" && referencia == Personaje.instance.tipo_actual)
+        // Leaving counts in either form, so a form changed inside the trigger still brings the
+        // target home.
+        if (collision.tag == "Player")
         {
             on_trigger = false;
         }

@@ -450,7 +450,7 @@ public class Personaje : MonoBehaviour
             // frame. A fade still in progress keeps running until it finishes.
             if (_line.material.color.a == 0f)
             {
-                _line.DOKill(false);
+                _line.material.DOKill(false);
                 _line.material.DOFade(1f, .15f);
             }
             Vector3 point = Vector3.zero;
@@ -484,9 +484,10 @@ public class Personaje : MonoBehaviour
         }
         else
         {
-            if (_line.material.color.a > 0f)
+            // Likewise fades out only from full alpha.
+            if (_line.material.color.a == 1f)
             {
-                _line.DOKill(false);
+                _line.material.DOKill(false);
                 _line.material.DOFade(0f, .15f);
             }
         }
@@ -510,11 +511,12 @@ public class Personaje : MonoBehaviour
     /// </summary>
     public void StartMovimientoFinal(int sentido)
     {
-        // Kill is keyed by the float's value rather than by the tween, so an earlier ramp may not
-        // be found by this call.
-        DOTween.Kill(velocidad_actual_vertical, false);
+        // The ramp is tied to this component, so a restart kills an earlier ramp still running.
+        DOTween.Kill(this, false);
         this.velocidad_actual_vertical = 0;
-        DOTween.To(() => velocidad_actual_vertical, x => velocidad_actual_vertical = x, velocidad_target_vertical, 2f).SetEase(Ease.InQuad);
+        DOTween.To(() => velocidad_actual_vertical, x => velocidad_actual_vertical = x, velocidad_target_vertical, 2f).SetEase(Ease.InQuad).SetTarget(this);
+        // ControlMovimientoFinal always rises along world +y.
+        world_sentido = Vector3.up;
         CameraController.instance.fast_follow = true;
         dont_show_line = true;
         _line.material.DOKill(false);
@@ -665,7 +667,8 @@ public class Personaje : MonoBehaviour
         if (puede_moverse)
         {
             vector_traslacion_particulas = Vector3.zero;
-            if (Input.GetButtonDown("Action") && !inside_trigger && !Controlador.instance.on_pause && !already_doing_failed_action)
+            // PersonajeError shows nothing during a super jump, so the press is not taken then.
+            if (Input.GetButtonDown("Action") && !inside_trigger && !Controlador.instance.on_pause && !already_doing_failed_action && !on_super_jump)
             {
                 already_doing_failed_action = true;
                 PersonajeError();

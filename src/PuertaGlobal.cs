@@ -652,10 +652,10 @@ public class PuertaGlobal : MonoBehaviour
 					}
 					//sonido final
 					CameraController.instance.Shake(3f);
-					// DOTween.Kill is passed the float value of intensity, not the bloom object,
-					// so it is not tied to the tween created below.
-					DOTween.Kill(bloom.intensity);
-					DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0.25f, 1.5f);
+					// The bloom tweens are tied to the bloom object, so each restart kills the one
+					// still running.
+					DOTween.Kill(bloom);
+					DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0.25f, 1.5f).SetTarget(bloom);
 					//el gray value sirve por si era otra escena
 					SelectorColoresBase.instance.grayscale_value = 1;
 					//iterar sobre cada shape para que se coloreen en caso de que ninguna de las puertas del lobby activara esa escena específica.
@@ -665,8 +665,8 @@ public class PuertaGlobal : MonoBehaviour
 					}
 					_source.PlayOneShot(completed_overworld_clips[7]);
 					yield return new WaitForSeconds(1.5f);
-					DOTween.Kill(bloom.intensity);
-					DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0, 0.5f);
+					DOTween.Kill(bloom);
+					DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0, 0.5f).SetTarget(bloom);
 					//efecto de expansion circular
 					GameObject onda = Resources.Load("Prefabs/Onda", typeof(GameObject)) as GameObject;
 					// Three waves start together at growing scales of 2×, 4× and 6× and last 2,
@@ -1383,8 +1383,8 @@ public class PuertaGlobal : MonoBehaviour
 		_camera.DOOrthoSize(18, 5.0f);
 		_source.PlayOneShot(flashlight);
 		//aumentar bloom 2
-		DOTween.Kill(bloom.intensity);
-		DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 2f, 3f);
+		DOTween.Kill(bloom);
+		DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 2f, 3f).SetTarget(bloom);
 		//hacer destellar los pequeñitos
 		DestelloConLineas destellos = GameObject.Find("Destellos").GetComponent<DestelloConLineas>();
 		destellos.EjecutarEfecto(posicion_detalle);
@@ -1397,8 +1397,8 @@ public class PuertaGlobal : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		ActivarIndicadorColeccionablesContinuo();
 		//reducir bloom otra vez
-		DOTween.Kill(bloom.intensity);
-		DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0f, 3f);
+		DOTween.Kill(bloom);
+		DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0f, 3f).SetTarget(bloom);
 		//encontrar el id para saber si hay alguna más
 		//si falta alguna debe explorarse a esa puerta
 		int next_door_to_open = -1;
@@ -1483,8 +1483,8 @@ public class PuertaGlobal : MonoBehaviour
 			//sonido final, luz de bueno y onda centrada en PuertaFinal
 			_source.PlayOneShot(rotation_end);
 			CameraController.instance.Shake(1);
-			DOTween.Kill(bloom.intensity);
-			DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 2, 3);
+			DOTween.Kill(bloom);
+			DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 2, 3).SetTarget(bloom);
 			yield return new WaitForSeconds(1);
 			//moverlo apenas por encima del plano 0 para que pueda verse durante el movimiento
 			Vector3 pos = puerta_final.transform.position;
@@ -1521,8 +1521,8 @@ public class PuertaGlobal : MonoBehaviour
 			GameObject.Find("Solidos").transform.GetChild(0).gameObject.SetActive(false);
 			GameObject.Find("RandomShapes").transform.GetChild(1).gameObject.SetActive(false);
 			//borrar todo lo del limbo
-			DOTween.Kill(bloom.intensity);
-			DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0, 3);
+			DOTween.Kill(bloom);
+			DOTween.To(() => bloom.intensity, x => bloom.intensity = x, 0, 3).SetTarget(bloom);
 			yield return new WaitForSeconds(2);
 			for (int i = 0; i < 4; i++)
 			{

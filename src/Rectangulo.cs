@@ -55,10 +55,9 @@ public class Rectangulo : MonoBehaviour
 
     public void ChangeColor(Color new_color, float duracion = 1f)
     {
-        // Kills by the color value as target, which may not match a tween whose target is a
-        // getter/setter lambda.
-        DOTween.Kill(_color);
-        DOTween.To(() => _color, x => _color = x, new_color, duracion);
+        // The colour tween is tied to this component, so a new change kills the one still running.
+        DOTween.Kill(this);
+        DOTween.To(() => _color, x => _color = x, new_color, duracion).SetTarget(this);
     }
 
     private void Update()

@@ -61,7 +61,8 @@ public class ShapeConColor : MonoBehaviour {
                 target_color = ExColor;
             }
         }
-        target_color_para_usar = target_color;
+        // The grayscale in force applies to every new colour, not only when it changes.
+        target_color_para_usar = GetGrayscale(target_color, grayscale_value);
     }
 
     public void BlockedGlow()
@@ -78,6 +79,8 @@ public class ShapeConColor : MonoBehaviour {
     {
         color_random = false;
         target_color_para_usar = color;
+        // A later hold replaces an earlier one that has not ended yet.
+        CancelInvoke("SeleccionarRandomAgain");
         Invoke("SeleccionarRandomAgain", tiempo);
     }
 

@@ -85,7 +85,8 @@ public class SolidoGeneral : EtherealObject {
         efecto_on = false;
         if (_renderer)
         {
-            _renderer.DOColor(can_not_move_color, 0.5f);
+            // A movable block (PuntoDeControl) goes back to the cyan that Start gave it.
+            _renderer.DOColor(GetComponent<PuntoDeControl>() ? Color.cyan : can_not_move_color, 0.5f);
         }
     }
 
@@ -94,7 +95,7 @@ public class SolidoGeneral : EtherealObject {
         efecto_on = true;
         SelectorColoresBase.instance.ErrorSfx();
         // Running tweens are killed first, so repeated blocked moves restart the blink instead of
-        // stacking. The blink always ends at can_not_move_color.
+        // stacking. The blink ends at the block's initial colour.
         _renderer.DOKill();
         _renderer.DOColor(Color.black, .5f).OnComplete(BackToInitialColor);
     }

@@ -45,8 +45,10 @@ public class SubirBajar : MonoBehaviour
         amplitud_x = 0;
         amplitud_y = 0;
 
-        DOTween.To(() => amplitud_x, x => amplitud_x = x, saved_amp_x, 3f);
-        DOTween.To(() => amplitud_y, x => amplitud_y = x, saved_amp_y, 3f);
+        // The ramps are tied to this component, so Parar or a new Activar ends them first.
+        DOTween.Kill(this);
+        DOTween.To(() => amplitud_x, x => amplitud_x = x, saved_amp_x, 3f).SetTarget(this);
+        DOTween.To(() => amplitud_y, x => amplitud_y = x, saved_amp_y, 3f).SetTarget(this);
 
         activado = true;
     }
@@ -179,7 +181,8 @@ public class SubirBajar : MonoBehaviour
     /// </summary>
     public void Parar(float delay)
     {
-        DOTween.To(() => amplitud_x, x => amplitud_x = x, 0, delay);
-        DOTween.To(() => amplitud_y, x => amplitud_y = x, 0, delay);
+        DOTween.Kill(this);
+        DOTween.To(() => amplitud_x, x => amplitud_x = x, 0, delay).SetTarget(this);
+        DOTween.To(() => amplitud_y, x => amplitud_y = x, 0, delay).SetTarget(this);
     }
 }

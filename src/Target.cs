@@ -82,7 +82,8 @@ public class Target : MonoBehaviour
 
         yield return new WaitForSeconds(duracion);
 
-        Instantiate(onda, transform.position, Quaternion.identity).GetComponent<OndaIndicador>().EjecutarUnaVez(true);
+        if (onda)
+            Instantiate(onda, transform.position, Quaternion.identity).GetComponent<OndaIndicador>().EjecutarUnaVez(true);
 
         _renderer.transform.DOScale(escala_inicial, duracion * 2);
     }

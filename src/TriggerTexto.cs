@@ -37,7 +37,7 @@ public class TriggerTexto : MonoBehaviour
         {
             if(texto.color.a < 1f)
             {
-                texto.color += new Color(0,0,0,1) * Time.fixedDeltaTime;
+                texto.color += new Color(0,0,0,1) * Time.deltaTime;
             }else
             {
                 // Once fully opaque, later entries are ignored; leaving the zone still fades the
@@ -48,7 +48,7 @@ public class TriggerTexto : MonoBehaviour
         {
             if(texto.color.a > 0)
             {
-               texto.color -= new Color(0,0,0,1) * Time.fixedDeltaTime; 
+               texto.color -= new Color(0,0,0,1) * Time.deltaTime; 
             }
         }
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Globalization;
 using DG.Tweening;
 
 /// <summary>
@@ -286,9 +287,11 @@ public class ValoresGlobales : MonoBehaviour {
 			// The binder limits what the settings file can bring in to the save types, primitives
 			// and strings.
 			bf.Binder = new SavedDataBinder ();
-			FileStream file = File.Open (Application.persistentDataPath + url, FileMode.Open);
-			GameSavedData data = (GameSavedData)bf.Deserialize (file);
-			file.Close ();
+			GameSavedData data;
+			// Closed even when the file can't be read.
+			using (FileStream file = File.Open (Application.persistentDataPath + url, FileMode.Open)) {
+				data = (GameSavedData)bf.Deserialize (file);
+			}
 
 			configuracion_actual = data.configuracion_guardada;
 			idioma_actual = configuracion_actual.nuevo_idioma;
@@ -376,11 +379,12 @@ public class ValoresGlobales : MonoBehaviour {
 	}
 
 	public Vector3 getVector3fromString(string rString){
-		// Expects exactly "x,y,z"; fewer parts or text that float.Parse rejects will throw.
+		// Expects exactly "x,y,z" with a dot for decimals, whatever the locale; fewer parts or text
+		// that float.Parse rejects will throw.
 		string[] temp = rString.Split(',');
-		float x = float.Parse(temp[0]);
-		float y = float.Parse(temp[1]);
-		float z= float.Parse(temp[2]);
+		float x = float.Parse(temp[0], CultureInfo.InvariantCulture);
+		float y = float.Parse(temp[1], CultureInfo.InvariantCulture);
+		float z= float.Parse(temp[2], CultureInfo.InvariantCulture);
 		Vector3 rValue = new Vector3(x,y,z);
 		return rValue;
 	}
@@ -389,9 +393,8 @@ public class ValoresGlobales : MonoBehaviour {
 		float x = rVector.x;
 		float y = rVector.y;
 		float z = rVector.z;
-		// Uses the current culture; where a comma is the decimal mark, "1,5" adds extra parts and
-		// reading it back goes wrong.
-		return x+","+y+","+z;;
+		// A dot for decimals whatever the locale, so a comma only ever separates the parts.
+		return x.ToString(CultureInfo.InvariantCulture)+","+y.ToString(CultureInfo.InvariantCulture)+","+z.ToString(CultureInfo.InvariantCulture);;
 	}
 
 	void Update() {
@@ -542,15 +545,17 @@ public class ValoresGlobales : MonoBehaviour {
 
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SavedDataBinder ();
-			FileStream file = File.Open(Application.persistentDataPath + url, FileMode.Open);
-			GameSavedData data = (GameSavedData)bf.Deserialize(file);
-			file.Close();
+			GameSavedData data;
+			// Closed even when the file can't be read.
+			using (FileStream file = File.Open(Application.persistentDataPath + url, FileMode.Open)) {
+				data = (GameSavedData)bf.Deserialize(file);
+			}
 
 			// Any mismatch of version or revision wipes the slot and rebuilds it from scratch,
-			// with no attempt to migrate.
+			// with no attempt to migrate; DeleteData has already written that fresh save.
 			if (version != data.version || revision != data.revision) {
 				DeleteData (true);
-				data_already_exists = false;
+				data_already_exists = true;
 				return;
 			}
 
@@ -657,7 +662,7 @@ public class ValoresGlobales : MonoBehaviour {
 	}
 
 	// Solo deja deserializar los tipos de los datos guardados
-	private sealed class SavedDataBinder : SerializationBinder {
+	public sealed class SavedDataBinder : SerializationBinder {
 		public override System.Type BindToType (string assemblyName, string typeName) {
 			System.Type tipo = System.Type.GetType (typeName + ", " + assemblyName);
 			if (tipo != null) {

@@ -78,6 +78,11 @@ public class DoorLevelTests : HostTest
         Assert.Contains("sound: completed_loop", Output);
         Assert.Equal(1f, SelectorColoresBase.instance.grayscale_value);
         Assert.True(Open("Puerta0"));
+        // the blocks' colours drawn once the grayscale is on are grey too
+        Do("wait 3");
+        Color gris = Get<SpriteRenderer>("Bloque0").color;
+        Assert.Equal(gris.r, gris.g, 2);
+        Assert.Equal(gris.g, gris.b, 2);
     }
 
     [Fact]
@@ -167,6 +172,16 @@ public class DoorLevelTests : HostTest
         Assert.True(Get<MasterTarget>("Otros").target1.GetComponent<Target>().activado);
         Assert.False(first.activado);
         Assert.False(Open("Puerta0"));
+    }
+
+    [Fact]
+    public void ANodeWithoutItsPulsePrefabStillEndsItsHighlight()
+    {
+        Play("3");
+        Target nodo = Get<Target>("Nodo1");
+        nodo.onda = null;
+        Do("wait 2.5");
+        Assert.Equal(1f, nodo._renderer.transform.localScale.x);
     }
 
     [Fact]

@@ -36,6 +36,8 @@ public class FinalTests : HostTest
     public void FinalLevelSendsTheRhombusesJumpsThemAndRunsTheEndingIntoScene31()
     {
         Final("wait 3.1");
+        AudioController.instance.mixer_layers.audioMixer.GetFloat("param_volume_layers", out float capas);
+        Assert.Equal(-2.5f, capas, 1);
         Assert.Equal(new Vector3(-60f, 121.5f, -10f), Camera.main.transform.position);
         Assert.Null(GameObject.Find("Darkness"));
         for (int i = 0; i < 4; i++) Do("hold Up 0.1", "wait 1.1");

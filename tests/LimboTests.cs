@@ -53,6 +53,9 @@ public class LimboTests : HostTest
         Assert.Equal(1f, Rombo(0).localScale.x);
         Assert.Equal(0.25f, Door("PuertaFinal").Find("Coleccionables1/Coleccionable0").localScale.x);
         Assert.Equal(3, Line("Puerta1").positionCount);
+        // the line without a halo is drawn whole too, and the zone counts no line still drawing
+        Assert.Equal(3, Door("Puerta1").Find("Zona/Linea1").GetComponent<LineRenderer>().positionCount);
+        Assert.Equal(0, Door("Puerta1").GetComponent<LimboDoorZone>().cantidad_de_lineas_mostrando);
         Assert.Equal(5f, Camera.main.transform.position.x, 2);
         Assert.True(Personaje.instance.puede_moverse);
         Do("hold Right 0.4", "press Space", "wait 4.5");

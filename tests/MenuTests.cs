@@ -209,6 +209,13 @@ public class MenuTests : HostTest
         Play("0", "wait 0.1");
         Assert.Contains(Output, l => l.StartsWith("SerializationException: Tipo no permitido: MenuTests+Intruso"));
         Assert.Equal(0, ValoresGlobales.instance.idioma_actual);
+        // a slot holding it, or cut short, shows as empty and the other slots still show
+        File.Delete(Path.Combine(Data, Config));
+        Write(Slot1, new Intruso());
+        Write(Slot3, Save(3, 1, new[] { 1, 0, 0, 0 }, null, 5));
+        File.WriteAllBytes(Path.Combine(Data, Slot2), File.ReadAllBytes(Path.Combine(Data, Slot3)).Take(100).ToArray());
+        Menu("click StartButton", "wait 0.3");
+        Assert.Equal(new[] { "0%", "0%", "23%" }, new[] { Shown("Porcentaje1"), Shown("Porcentaje2"), Shown("Porcentaje3") });
     }
 
     [Serializable]

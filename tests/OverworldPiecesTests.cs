@@ -1,4 +1,5 @@
 // Tests of scene 2's pieces that react to the player (x 30..40) and of the world's state kept between visits.
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -94,6 +95,11 @@ public class OverworldPiecesTests : HostTest
         Assert.True(Y("BloqueAcercamiento") < 4f);
         Do("wait 0.6");
         Assert.Equal(5f, Y("BloqueAcercamiento"));
+        // the form changed inside: leaving still brings it home
+        P.tipo_actual = Personaje.tipo_movimiento.vertical;
+        Teleport(29f);
+        Do("wait 0.7");
+        Assert.Equal(3f, Y("BloqueAcercamiento"));
     }
 
     [Fact]
@@ -121,10 +127,10 @@ public class OverworldPiecesTests : HostTest
         Do("wait 0.1");
         Assert.InRange(Alpha, 0.1f, 0.9f);
         Teleport(35.5f);
-        Do("wait 1");
+        Do("wait 1.2");
         Assert.True(Alpha >= 1f);
         Teleport(34f);
-        Do("wait 1");
+        Do("wait 1.2");
         Assert.True(Alpha <= 0f);
         Teleport(35.5f);
         Do("wait 0.3");
@@ -167,5 +173,26 @@ public class OverworldPiecesTests : HostTest
         Assert.Equal(new Vector3(39f, 3f, 0f), GameObject.Find("SavePos1").transform.position);
         Assert.Null(Saved().objetos_trasladados[1].position);
         Assert.Equal(Personaje.tipo_movimiento.horizontal, P.tipo_actual);
+    }
+
+    [Fact]
+    public void AFractionalPositionIsKeptUnderALocaleWithADecimalComma()
+    {
+        CultureInfo cultura = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+        try
+        {
+            Play("2", "wait 0.1");
+            GameObject.Find("SavePos2").transform.position = new Vector3(70.5f, 2f, 0f);
+            V.SaveOverworldCurrentState();
+            V.Save();
+            Boot(false);
+            Play("0", "wait 6.7", "click StartButton", "wait 0.3", "click Continuar1", "wait 3.1");
+            Assert.Equal(new Vector3(70.5f, 2f, 0f), GameObject.Find("SavePos2").transform.position);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = cultura;
+        }
     }
 }

@@ -93,6 +93,20 @@ public class SwitchDarkZoneTests : HostTest
     }
 
     [Fact]
+    public void AFlipOntoASolidWithoutColourIsUndoneToo()
+    {
+        Play("2", IntoTheSwitch);
+        GameObject pared = new GameObject("Pared");
+        pared.layer = 8;
+        pared.transform.position = new Vector3(45f, 4f, 0f);
+        pared.AddComponent<BoxCollider2D>();
+        Do("press Space", "wait 1.5");
+        Assert.Equal(Interruptor.estado_interruptor.off, Switch.estado_actual);
+        Assert.Equal(new Vector3(45f, 2f, 0f), Pos("Estante0"));
+        Assert.True(P.puede_moverse);
+    }
+
+    [Fact]
     public void ASwitchSavedOnIsShownOnWithItsBlocksMovedAtOnce()
     {
         Play("2", IntoTheSwitch);

@@ -16,7 +16,7 @@ namespace DG.Tweening
         /// Called once when the tween reaches its end (or is killed with complete = true).
         public TweenCallback onComplete;
 
-        internal readonly object target;        // what DOKill / DOTween.Kill match; null for DOTween.To
+        internal object target;                 // what DOKill / DOTween.Kill match; null for DOTween.To unless set
         internal readonly float duration;
         internal Ease ease = Ease.OutQuad;
         internal float overshoot = Eases.DefaultOvershoot;
@@ -107,6 +107,13 @@ namespace DG.Tweening
             return t;
         }
 
+        /// Ties the tween to an object, which DOTween.Kill then matches.
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
+            return t;
+        }
+
         /// Sets the callback run when the tween ends (replacing any earlier one).
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
@@ -126,9 +133,9 @@ namespace DG.Tweening
         public static Tween To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
             => Tweens.Colour(null, getter, setter, endValue, duration);
 
-        /// Kills the tweens whose target is this very object (DOTween.To tweens have none, so a value
-        /// passed here, such as a boxed float, matches nothing). With complete they first jump to their
-        /// end and fire onComplete. Returns how many were killed.
+        /// Kills the tweens whose target is this very object (DOTween.To tweens have none unless
+        /// SetTarget gave one, so a value passed here, such as a boxed float, matches nothing). With
+        /// complete they first jump to their end and fire onComplete. Returns how many were killed.
         public static int Kill(object targetOrId, bool complete = false)
             => targetOrId == null ? 0 : TweenRunner.Kill(t => ReferenceEquals(t.target, targetOrId), complete);
     }
