@@ -46,7 +46,7 @@ public class MachineThree : MonoBehaviour
     void Update()
     {
         float speed_rotate = rotate_speed;
-        transform.Rotate((float)sentido * Vector3.forward * speed_rotate * 100 * Time.deltaTime);
+        transform.Rotate(sentido * Vector3.forward * speed_rotate * 100 * Time.deltaTime);
 
         _lineA.SetPosition(0, element1.position);
         _lineA.SetPosition(1, element11.position);

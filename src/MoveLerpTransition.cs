@@ -37,13 +37,13 @@ public class MoveLerpTransition : MonoBehaviour
             Vector3 end = new Vector3(2.1f, 2.1f, 0.9f);
             // dissolve_value 0 gives the outer point (±2.1); 1 gives the inner point (±1.65).
             // Values outside 0..1 are clamped by Vector3.Lerp.
-            transform.localPosition = Vector3.Lerp(end, start, transition_controller.dissolve_value/1f);
+            transform.localPosition = Vector3.Lerp(end, start, transition_controller.dissolve_value);
         }
         else
         {
             Vector3 start = new Vector3(-1.65f, -1.65f, 0.9f);
             Vector3 end = new Vector3(-2.1f, -2.1f, 0.9f);
-            transform.localPosition = Vector3.Lerp(end, start, transition_controller.dissolve_value / 1f);
+            transform.localPosition = Vector3.Lerp(end, start, transition_controller.dissolve_value);
         }
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using UnityStandardAssets.ImageEffects;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Core.Surrogates;
 using System.Collections.Generic;
 
 public class PuertaGlobal : MonoBehaviour 
@@ -738,7 +737,7 @@ public class PuertaGlobal : MonoBehaviour
 			previous_pos.z = previous_pos.z + 1;
 			// The tween writes into the local previous_pos through the lambda, and the loop below
 			// reads it on each frame to draw the moving end of the line.
-			DOTween.To(() => (Vector3Wrapper)previous_pos, x => previous_pos = x, next_pos, duracion_unitaria);
+			DOTween.To(() => previous_pos, x => previous_pos = x, next_pos, duracion_unitaria);
 			// A segment ends once the moving point is within 0.1 units of its target; the first
 			// segment starts already at its target, so it is drawn straight away.
 			while(Vector2.Distance(next_pos, previous_pos) > 0.1f)

@@ -156,7 +156,7 @@ public class ShapeConColor : MonoBehaviour {
 
 					// The lerp factor is the distance itself, so edge blocks change colour fast
 					// and central ones slowly. At the exact centre it is 0 and the colour holds.
-					_renderer.color = Color.Lerp(_renderer.color, final_color, value_to_scale/1);
+					_renderer.color = Color.Lerp(_renderer.color, final_color, value_to_scale);
 
                     // Every entry must be a CopyColor, or the cast throws.
                     for (int i = 0; i < copy_color_objects.Count; i++)

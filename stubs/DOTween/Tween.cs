@@ -192,17 +192,3 @@ namespace DG.Tweening.Core
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T newValue);
 }
-
-namespace DG.Tweening.Core.Surrogates
-{
-    /// A Vector3 in a box of its own; converts implicitly both ways with Vector3.
-    public struct Vector3Wrapper
-    {
-        public Vector3 value;
-
-        public Vector3Wrapper(Vector3 value) { this.value = value; }
-
-        public static implicit operator Vector3(Vector3Wrapper v) => v.value;
-        public static implicit operator Vector3Wrapper(Vector3 v) => new Vector3Wrapper(v);
-    }
-}
