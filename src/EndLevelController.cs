@@ -147,9 +147,7 @@ public class EndLevelController : MonoBehaviour
 
 	void MoveRhombus()
 	{
-		// rombo_me_sirve holds the decremented index used by the sending branch below.
 		rombo_actual--;
-		int rombo_me_sirve = rombo_actual;
 		can_send_rhombus_again = false;
 
 		if(rombo_actual <= -1)
@@ -247,19 +245,19 @@ public class EndLevelController : MonoBehaviour
 		}
 		else
 		{
-			_source.PlayOneShot(paths[rombo_me_sirve]);
-			rombos_final.GetChild(rombo_me_sirve).GetComponent<FollowTargetContinuous>().enabled = false;
+			_source.PlayOneShot(paths[rombo_actual]);
+			rombos_final.GetChild(rombo_actual).GetComponent<FollowTargetContinuous>().enabled = false;
 			if(rombo_actual == 3)
 			{
 				// The first rhombus goes to a fixed x of -60, the same x as the zoomed camera, 15
 				// above the player.
 				Vector3 posicion_final = new Vector3(-60f, Personaje.instance.transform.position.y + 15.00f, Personaje.instance.transform.position.z + 1.00f);
-				rombos_final.GetChild(rombo_me_sirve).DOMove(posicion_final, 1.00f).SetEase(Ease.InQuart).OnComplete(ShakeOnComplete);
+				rombos_final.GetChild(rombo_actual).DOMove(posicion_final, 1.00f).SetEase(Ease.InQuart).OnComplete(ShakeOnComplete);
 			}
 			else
 			{
 				// The rest stack 3 + 4*index above the player with a random ±2 horizontal jitter.
-				rombos_final.GetChild(rombo_me_sirve).DOMove(Personaje.instance.transform.position + Vector3.right * Random.Range(-2.00f, 2.00f) + (Vector3.up * 3.00f) + rombo_me_sirve * (Vector3.up * 4.00f), 1.00f).SetEase(Ease.InQuart).OnComplete(ShakeOnComplete);
+				rombos_final.GetChild(rombo_actual).DOMove(Personaje.instance.transform.position + Vector3.right * Random.Range(-2.00f, 2.00f) + (Vector3.up * 3.00f) + rombo_actual * (Vector3.up * 4.00f), 1.00f).SetEase(Ease.InQuart).OnComplete(ShakeOnComplete);
 			}
 			// Killed first so that a shrink still running doesn't fight the new target scale.
 			circle.DOKill();

@@ -42,7 +42,6 @@ public class EndingController : MonoBehaviour
 
         Transform partes = rombo.Find("Parte1");
 
-        Transform rombo_central = partes.GetChild(0);
         // Picks a random part other than index 0, which is the central diamond, as the place the
         // camera starts.
         parte_salida = partes.GetChild(UnityEngine.Random.Range(1, partes.childCount));
@@ -81,9 +80,6 @@ public class EndingController : MonoBehaviour
         parte_salida.DOScale(0.75f, 0.5f);
         parte_salida.transform.DORotate(new Vector3(0f, 0f, UnityEngine.Random.Range(0, 2) == 0 ? -45f : 45f), UnityEngine.Random.Range(1f, 2f), RotateMode.Fast);
         _camera.DOOrthoSize(20f, 15f).SetEase(Ease.OutQuart);
-
-        // Time for the staggered part animations plus the waits after them.
-        float duracion_paneo_camara = (partes.childCount - 1) * 0.05f + 1f + 1f + 2.5f;
 
         yield return new WaitForSeconds(0.05f);
 

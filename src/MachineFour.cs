@@ -30,19 +30,16 @@ public class MachineFour : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float speed_element = speed_move;
-        float speed_follower = speed_follow;
-
         if (to_initial) //Voy a 1
         {
-            element1.position += (ref_point1.position - element1.position) * speed_element * Time.deltaTime;
+            element1.position += (ref_point1.position - element1.position) * speed_move * Time.deltaTime;
             // Eased approach never quite arrives; the 0.01 threshold is what flips direction.
             if (Vector2.Distance(element1.position, ref_point1.position) < 0.01f)
                 to_initial = false;
         }
         else //Voy a 2
         {
-            element1.position += (ref_point2.position - element1.position) * speed_element * Time.deltaTime;
+            element1.position += (ref_point2.position - element1.position) * speed_move * Time.deltaTime;
             if (Vector2.Distance(element1.position, ref_point2.position) < 0.01f)
                 to_initial = true;
         }
@@ -50,6 +47,6 @@ public class MachineFour : MonoBehaviour
         _line.SetPosition(0, element1.position);
         _line.SetPosition(1, element2.position);
 
-        element2.position += (element1.position - element2.position) * speed_follower * Time.deltaTime;
+        element2.position += (element1.position - element2.position) * speed_follow * Time.deltaTime;
     }
 }

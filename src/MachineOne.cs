@@ -39,9 +39,8 @@ public class MachineOne : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float speed_rotate = rotate_speed;
         // Multiplied by 100, so 2.5 is 250 degrees per second.
-        transform.Rotate(sentido * Vector3.forward * speed_rotate * 100 * Time.deltaTime);
+        transform.Rotate(sentido * Vector3.forward * rotate_speed * 100 * Time.deltaTime);
 
         _line.SetPosition(0, element1.position);
         _line.SetPosition(1, element2.position);

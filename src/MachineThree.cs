@@ -45,8 +45,7 @@ public class MachineThree : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float speed_rotate = rotate_speed;
-        transform.Rotate(sentido * Vector3.forward * speed_rotate * 100 * Time.deltaTime);
+        transform.Rotate(sentido * Vector3.forward * rotate_speed * 100 * Time.deltaTime);
 
         _lineA.SetPosition(0, element1.position);
         _lineA.SetPosition(1, element11.position);

@@ -142,8 +142,7 @@ public class Menu : MonoBehaviour
     public void MostrarQuit()
     {
         current_state = state.on_quit;
-        string confirm_quit = LocalizedText.instance.confirm_quit[ValoresGlobales.instance.idioma_actual];
-        confirmacion_text.text = confirm_quit;
+        confirmacion_text.text = LocalizedText.instance.confirm_quit[ValoresGlobales.instance.idioma_actual];
 
         grupo_confirmar.interactable = true;
         grupo_confirmar.DOFade(1f, duracion_fade);

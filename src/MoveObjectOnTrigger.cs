@@ -66,8 +66,7 @@ public class MoveObjectOnTrigger : MonoBehaviour
         if(last_value_used == -1)
         {
             last_value_used = Random.Range(0, clips.Length);
-            AudioClip clip = clips[last_value_used];
-            _source.PlayOneShot(clip);
+            _source.PlayOneShot(clips[last_value_used]);
         }
         else
         {

@@ -169,11 +169,9 @@ public class Personaje : MonoBehaviour
         size_inicial = transform.localScale;
         transform.position = new Vector3(transform.position.x, transform.position.y, -2f);
         Controlador.instance.respawn_pos = transform.position;
-        Material particle_melo = Resources.Load("Materials/PersonajeParticle", typeof(Material)) as Material;
         error_clip = AudioController.instance.error;
         salto_clips = AudioController.instance.saltos;
         StartMovementLoop();
-        return;
     }
     public void RotarInicial()
     {
@@ -1236,9 +1234,8 @@ public class Personaje : MonoBehaviour
     }
     public void ForceMoveToPosition(Vector3 new_position, float duration)
     {
-        Vector3 new_position_copy = new_position;
-        new_position_copy.z = transform.position.z;
-        transform.DOMove(new_position_copy, duration, false);
+        new_position.z = transform.position.z;
+        transform.DOMove(new_position, duration, false);
     }
     /// <summary>
     /// Raises the block count and also zeroes speed and silences the movement loop, so a block

@@ -198,8 +198,7 @@ public class ShapeConColor : MonoBehaviour {
         Color mezclado = _renderer.color / 2 + new_color * .5f;
         mezclado.a = 1;
 
-        float interno = .5f + time;
-        CambiarColor(mezclado, interno);
+        CambiarColor(mezclado, .5f + time);
     }
 
     /// <summary>
@@ -222,7 +221,6 @@ public class ShapeConColor : MonoBehaviour {
         float g = 0.59f * factor;
         float b = 0.11f * factor;
 
-        Color current_matiz = new Color(r, g, b, 1);
-        return current_matiz;
+        return new Color(r, g, b, 1);
     }
 }

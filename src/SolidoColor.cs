@@ -61,9 +61,7 @@ public class SolidoColor : SolidoGeneral {
                     // ShapeConColor's hide list is replaced only when at least one grass survived.
                     if (controlable > 0)
                     {
-                        ShapeConColor sc = GetComponent<ShapeConColor>();
-
-                        sc.also_hide_this = also_hide_this;
+                        GetComponent<ShapeConColor>().also_hide_this = also_hide_this;
                     }
                 }
             }
