@@ -290,9 +290,9 @@ public class PuertaTrigger : EtherealObject {
 
         //ahora sólo puedo "modificar" (forzar) las posiciones de una coordenada
         float distancia_maxima = 2.5f;
-        // Tipo 0 pushes along x when the player is roughly level with the door; any other tipo
-        // pushes along y when roughly aligned in x.
-        if (Personaje.instance.tipo_actual == 0)
+        // Horizontal play pushes along x when the player is roughly level with the door; vertical
+        // play pushes along y when roughly aligned in x.
+        if (Personaje.instance.tipo_actual == Personaje.tipo_movimiento.horizontal)
         {
             if (Mathf.Abs(posicion_personaje.y - posicion_puerta.y) < 1f)
             {
