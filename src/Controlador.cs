@@ -105,12 +105,12 @@ public class Controlador : MonoBehaviour
                 foreach (MasterTarget a in masters)
                 {
                     a.target1.GetComponent<SpriteRenderer>().sprite=shapes[current_sprite];
-                    a.target1.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite]; ;
-                    a.target1.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite]; ;
+                    a.target1.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite];
+                    a.target1.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite];
 
-                    a.target2.GetComponent<SpriteRenderer>().sprite = shapes[current_sprite]; ;
-                    a.target2.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite]; ;
-                    a.target2.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite]; ;
+                    a.target2.GetComponent<SpriteRenderer>().sprite = shapes[current_sprite];
+                    a.target2.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite];
+                    a.target2.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = shapes[current_sprite];
                     current_sprite++;
                     if (current_sprite==shapes.Length)
                     {

@@ -445,7 +445,7 @@ public class Menu : MonoBehaviour
     {
         _source.PlayOneShot(submit_option, 0.25f);
 
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+        EventSystem.current.SetSelectedGameObject(null);
 
         grupo_slots.DOFade(0f, duracion_fade).onComplete = MostrarMenu;
 

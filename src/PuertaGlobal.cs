@@ -1263,7 +1263,7 @@ public class PuertaGlobal : MonoBehaviour
 					if (puerta_para_salir == this)
 					{
 						//activar acciones de limbo
-						base.GetComponent<LimboDoorZone>().AbrirZonaDiscrete();
+						GetComponent<LimboDoorZone>().AbrirZonaDiscrete();
 						//avisar que es para mostrar el gameplay de las otras
 						showing_progress_limbo = true;
 						//sonidos 
@@ -1293,7 +1293,7 @@ public class PuertaGlobal : MonoBehaviour
 						if (id_puerta != -1 && ValoresGlobales.instance.global_estado[id_puerta] == 1)
 						{
 							//activar acciones de limbo discrete porque es como abrirlas de vuelta pero con los detalles finales ocultos
-							base.GetComponent<LimboDoorZone>().AbrirZonaDiscrete();
+							GetComponent<LimboDoorZone>().AbrirZonaDiscrete();
 							//y cambiar los detalles finales
 							GameObject.Find("PuertaFinal").GetComponent<PuertaGlobal>().ActivarDetalleFinalDiscrete(id_puerta);
 						}

@@ -394,7 +394,7 @@ public class ValoresGlobales : MonoBehaviour {
 		float y = rVector.y;
 		float z = rVector.z;
 		// A dot for decimals whatever the locale, so a comma only ever separates the parts.
-		return x.ToString(CultureInfo.InvariantCulture)+","+y.ToString(CultureInfo.InvariantCulture)+","+z.ToString(CultureInfo.InvariantCulture);;
+		return x.ToString(CultureInfo.InvariantCulture)+","+y.ToString(CultureInfo.InvariantCulture)+","+z.ToString(CultureInfo.InvariantCulture);
 	}
 
 	void Update() {
@@ -407,7 +407,7 @@ public class ValoresGlobales : MonoBehaviour {
 	public void SaveOverworldCurrentState(){
 		
 		for (int i = 0; i < objetos_trasladados.Length; ++i) {
-			UnityEngine.Transform _obj = GameObject.Find ("SavePos" + i).transform;
+			Transform _obj = GameObject.Find ("SavePos" + i).transform;
 			_obj.parent = null;
 			// Positions are stored relative to the global offset. Note that
 			// UpdateObjetosTrasladados restores them without adding the offset back.
@@ -417,7 +417,7 @@ public class ValoresGlobales : MonoBehaviour {
 		}
 
 		for (int i = 0; i < pos_objeto_rotado.Length; ++i) {
-			UnityEngine.Transform _obj = GameObject.Find ("RotPoint" + i).transform;
+			Transform _obj = GameObject.Find ("RotPoint" + i).transform;
 			_obj.parent = null;
 			Vector3 temp = _obj.position;
 			// The z rotation angle is packed into the z slot of the point.
