@@ -14,11 +14,11 @@ public class EtherealObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The flag is inverted: true returns the raw start position, false adds the global offset.
+	/// without_offset returns the raw start position; otherwise the global offset is added.
 	/// </summary>
-	public Vector3 GetPosicionInicial(bool with_offset = false)
+	public Vector3 GetPosicionInicial(bool without_offset = false)
 	{
-		if(with_offset)
+		if(without_offset)
 			return posicion_inicial;
 		return posicion_inicial + Controlador.instance.global_offset;
 	}

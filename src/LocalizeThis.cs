@@ -29,9 +29,9 @@ public class LocalizeThis : MonoBehaviour
         //Autoscale, si tiene un padre de tipo línea, le paso el tamaño del texto en caracteres
         if((transform.parent != null) && (transform.parent.GetComponent<AutoScaleButtonLine>() != null))
         {
-            string[] pajas = texto.text.Split(' ');
+            string[] palabras = texto.text.Split(' ');
             // Counts characters excluding spaces: "NEW GAME" has length 8 and one space, giving 7.
-            int total = texto.text.Length - (pajas.Length - 1);
+            int total = texto.text.Length - (palabras.Length - 1);
             transform.parent.GetComponent<AutoScaleButtonLine>().ActualizarLinea(total);
         }
     }

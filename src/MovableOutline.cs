@@ -268,25 +268,25 @@ public class MovableOutline : MonoBehaviour
                 {
                     // Rays start just past the block's own edge so they do not hit its own
                     // collider. 256 is the layer mask, i.e. layer 8 only, up to a distance of 50.
-                    RaycastHit2D left = Physics2D.Raycast(transform.position + transform.right * ((ancho / 2) + 0.001f), transform.right, 50, 256);
-                    RaycastHit2D right = Physics2D.Raycast(transform.position - transform.right * ((ancho / 2) + 0.001f), -transform.right, 50, 256);
+                    RaycastHit2D right = Physics2D.Raycast(transform.position + transform.right * ((ancho / 2) + 0.001f), transform.right, 50, 256);
+                    RaycastHit2D left = Physics2D.Raycast(transform.position - transform.right * ((ancho / 2) + 0.001f), -transform.right, 50, 256);
 
                     float izquierdo;
                     float derecho;
 
                     // Each hit's facing edge becomes a limit of the nega range; the cast assumes
                     // the hit collider is a BoxCollider2D.
-                    if (left)
+                    if (right)
                     {
-                        BoxCollider2D colisionador = (BoxCollider2D)left.collider;
+                        BoxCollider2D colisionador = (BoxCollider2D)right.collider;
                         derecho = colisionador.transform.position.x - colisionador.transform.localScale.x * colisionador.size.x / 2;
                     }
                     else
                         derecho = move_on_nega.transform.position.x + 50;
 
-                    if (right)
+                    if (left)
                     {
-                        BoxCollider2D colisionador = (BoxCollider2D)right.collider;
+                        BoxCollider2D colisionador = (BoxCollider2D)left.collider;
                         izquierdo = colisionador.transform.position.x + colisionador.transform.localScale.x * colisionador.size.x / 2;
                     }
                     else

@@ -1109,18 +1109,18 @@ public class Personaje : MonoBehaviour
             {
                 if (transform.position.x != last_position.x)
                 {
-                    float intesand_x = transform.position.x;
-                    intesand_x = Mathf.Round((intesand_x * 2)) * .5f;
-                    Vector3 intesand_pos = new Vector3(intesand_x, transform.position.y, transform.position.z);
-                    transform.position = intesand_pos;
+                    float redondeado_x = transform.position.x;
+                    redondeado_x = Mathf.Round((redondeado_x * 2)) * .5f;
+                    Vector3 posicion_redondeada = new Vector3(redondeado_x, transform.position.y, transform.position.z);
+                    transform.position = posicion_redondeada;
                 }
             }
             else if (transform.position.y != last_position.y)
             {
-                float intesand_y = transform.position.y;
-                intesand_y = Mathf.Round((intesand_y * 2)) * .5f;
-                Vector3 intesand_pos = new Vector3(transform.position.x, intesand_y, transform.position.z);
-                transform.position = intesand_pos;
+                float redondeado_y = transform.position.y;
+                redondeado_y = Mathf.Round((redondeado_y * 2)) * .5f;
+                Vector3 posicion_redondeada = new Vector3(transform.position.x, redondeado_y, transform.position.z);
+                transform.position = posicion_redondeada;
             }
         }
     }

@@ -87,15 +87,15 @@ public class PuertaTrigger : EtherealObject {
                 int divisiones = 1 + Mathf.CeilToInt(distancia.magnitude * 0.125f);
                 posiciones = new Vector3[divisiones];
 
-                float antes_x = (distancia.x / divisiones);
-                float antes_y = (distancia.y / divisiones);
+                float paso_x = (distancia.x / divisiones);
+                float paso_y = (distancia.y / divisiones);
 
                 for (int i = 0; i < divisiones - 1; i++)
                 {
                     // Waypoint i lies at i times a random 50–100% share of one step, so point 0 is
                     // always the start position and points never pass the door.
-                    float xpos = i * Random.Range(antes_x * 0.5f, antes_x);
-                    float ypos = i * Random.Range(antes_y * 0.5f, antes_y);
+                    float xpos = i * Random.Range(paso_x * 0.5f, paso_x);
+                    float ypos = i * Random.Range(paso_y * 0.5f, paso_y);
 
                     posiciones[i] = transform.position + new Vector3(xpos, ypos);
                     posiciones[i].z = transform.position.z;

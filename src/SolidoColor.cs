@@ -40,7 +40,7 @@ public class SolidoColor : SolidoGeneral {
                     int random_max_grass_amount = Mathf.RoundToInt(transform.localScale.x * transform.localScale.y * 2);
                     int amount = Random.Range(random_max_grass_amount, random_max_grass_amount + 5);
                     GameObject[] also_hide_this = new GameObject[amount];
-                    int controlable = amount;
+                    int colocados = amount;
 
                     GrassController pasto;
                     for (int i = 0; i < amount; i++)
@@ -54,12 +54,12 @@ public class SolidoColor : SolidoGeneral {
                         } else
                         {
                             Destroy(pasto.gameObject);
-                            controlable--;
+                            colocados--;
                         }
                     }
 
                     // ShapeConColor's hide list is replaced only when at least one grass survived.
-                    if (controlable > 0)
+                    if (colocados > 0)
                     {
                         GetComponent<ShapeConColor>().also_hide_this = also_hide_this;
                     }
