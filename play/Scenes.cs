@@ -9,7 +9,7 @@ public static partial class Scenes
     /// <summary>The demo build: set by --demo, copied into every scene's ValoresGlobales.</summary>
     public static bool Demo;
 
-    /// <summary>The build list (DESIGN.md's table). Indices without a builder yet are left out.</summary>
+    /// <summary>The build list, at the indices the game loads; the worlds not built here are left out.</summary>
     public static void Register()
     {
         Host.RegisterScene(0, "Main", "Niveles/0 - Main", MainScene);

@@ -20,7 +20,7 @@ public class DoorLevelTests : HostTest
 
     static bool Open(string door) => GameObject.Find(door).transform.Find("BackPuerta").gameObject.activeSelf;
 
-    // ---- one per job ----
+    // ---- from the trigger to the completed world ----
 
     [Fact]
     public void TheTriggerTouchedTravelsToPuerta0AndOpensIt()

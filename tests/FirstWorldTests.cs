@@ -9,7 +9,7 @@ public class FirstWorldTests : HostTest
 {
     static Vector3 Pos => P.transform.position;
 
-    // ---- job 1: a new game to the first world ----
+    // ---- a new game to the first world ----
 
     [Fact]
     public void NewGameOpensPuerta0AndActionThereLoadsTheFirstWorld()
@@ -39,7 +39,7 @@ public class FirstWorldTests : HostTest
         Assert.Equal(new[] { 0 }, save.puertas_estado);
     }
 
-    // ---- job 2: moving and jumping ----
+    // ---- moving and jumping ----
 
     [Fact]
     public void HoldingLeftStopsHalfAUnitBeforeTheWallAndTheCameraFollows()

@@ -11,7 +11,7 @@ public class LevelPiecesTests : HostTest
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
 
-    // ---- one per job ----
+    // ---- the pieces, the interface, the save icon ----
 
     [Fact]
     public void EachPieceOfTheLevelMovesAsItsScriptSays()

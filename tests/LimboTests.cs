@@ -22,7 +22,7 @@ public class LimboTests : HostTest
         Play("1", "wait 0.1");
     }
 
-    // ---- job: a finished world shows its progress in the limbo and opens the next world's door ----
+    // ---- a finished world shows its progress in the limbo and opens the next world's door ----
 
     [Fact]
     public void ActionAtTheOpenStartDoorFinishesTheWorldAndTheLimboOpensPuerta1()

@@ -36,7 +36,7 @@ public class MenuTests : HostTest
         return Output.Any(l => l.StartsWith("scene loaded: " + scene + " ") || l == "scene not in the build list: " + scene);
     }
 
-    // ---- issue 3: intro and main menu ----
+    // ---- intro and main menu ----
 
     [Fact]
     public void IntroEndsOnTheMenuLabelsAtFullAlphaWithTheVersion()
@@ -70,7 +70,7 @@ public class MenuTests : HostTest
         Assert.Equal(Initializer.type.menu, valores.current_scene_type);
     }
 
-    // ---- issue 4: the menu's screens ----
+    // ---- the menu's screens ----
 
     [Fact]
     public void StartShowsEachSlotFromTheSaveTheGameWrote()

@@ -16,7 +16,7 @@ public class OverworldPiecesTests : HostTest
         P.transform.position = new Vector3(x, 0f, P.transform.position.z);
     }
 
-    // ---- job 1: the pieces react ----
+    // ---- the pieces react ----
 
     [Fact]
     public void WalkingRightEachPieceReacts()
@@ -45,7 +45,7 @@ public class OverworldPiecesTests : HostTest
             + GameObject.Find("RandomMechanic").transform.GetChild(1).localPosition);
     }
 
-    // ---- job 2: the world's state between visits ----
+    // ---- the world's state between visits ----
 
     [Fact]
     public void AMovedBlockIsWhereItWasLeftAfterTheLevelAndBack()

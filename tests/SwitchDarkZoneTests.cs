@@ -14,7 +14,7 @@ public class SwitchDarkZoneTests : HostTest
     // From the start door into the switch's left side (x 43.75).
     static readonly string[] IntoTheSwitch = { "wait 1.8", "hold Right 3.98", "wait 0.3" };
 
-    // ---- job 1: the switch ----
+    // ---- the switch ----
 
     [Fact]
     public void ActionInTheSwitchCarriesThePlayerAcrossAndFlipsItsBlocksBackAndForth()
@@ -40,7 +40,7 @@ public class SwitchDarkZoneTests : HostTest
         Assert.Equal(.01f, Switch.transform.Find("left_circle").localScale.x, 3);
     }
 
-    // ---- job 2: the dark zone ----
+    // ---- the dark zone ----
 
     [Fact]
     public void InTheDarkZoneThePlayerSlidesTheNegaBlockAheadAndPushesTheCyanBlockAcross()
