@@ -61,7 +61,7 @@ public class SolidoColor : SolidoGeneral {
                     // ShapeConColor's hide list is replaced only when at least one grass survived.
                     if (colocados > 0)
                     {
-                        GetComponent<ShapeConColor>().also_hide_this = also_hide_this;
+                        _shape.also_hide_this = also_hide_this;
                     }
                 }
             }
